@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.Net;
 using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Docking;
-using Crownwood.DotNetMagic.Forms;
 using System.IO;
-using FenroLia.SNMPProtocol;
 
 namespace FenroLia
 {
@@ -116,6 +114,8 @@ namespace FenroLia
 			    subMenuView0003,
                 subMenuView0004,
                 subMenuView0005, new ToolStripSeparator(),
+                new ToolStripMenuItem("Change background image", null, subMenuViewChangeGroundImage_Click),
+                new ToolStripMenuItem("Management rights", null, subMenuViewMangerAuth_Click), new ToolStripSeparator(),
 			    new ToolStripMenuItem("Show all docked view", null, subMenuViewShowAllContent_Click),
                 new ToolStripMenuItem("Hide all docked view", null, subMenuViewHideAllContent_Click)});
 			

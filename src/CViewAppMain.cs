@@ -5,9 +5,7 @@ using System.Security.Cryptography;
 using System.Collections;
 using System.ComponentModel;
 
-using CDatabaseEngine;
-using CSubNetProcessor;
-using CWebGisClient;
+using static FenroLia.CDatabaseEngine;
 
 namespace FenroLia
 {

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
-using CAdvDevices;
-using CDatabaseEngine;
+using static FenroLia.CDatabaseEngine;
 
 namespace FenroLia
 {

@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 
 
 //For SNMP Engine
-using adventnet.snmp.beans;
 using adventnet.snmp.snmp2;
 
 namespace FenroLia
@@ -120,7 +119,7 @@ namespace FenroLia
                                     // the type; the count still grows once for each differing
                                     // report.
                                     subtplist[irow - 1] = SubDeviceTypes.Receiver;
-                                    if (this[irow - 1] != SubDeviceTypes.Receiver)
+                                    if (this[irow] != SubDeviceTypes.Receiver)
                                     {
                                         subtpcountlist[irow - 1]++;
                                     }
@@ -153,7 +152,7 @@ namespace FenroLia
                                 if ((irow > 0) && (irow < 11))
                                 {
                                     subtplist[irow - 1] = SubDeviceTypes.OpticalSwitcher;
-                                    if (this[irow - 1] != SubDeviceTypes.OpticalSwitcher)
+                                    if (this[irow] != SubDeviceTypes.OpticalSwitcher)
                                     {
                                         subtpcountlist[irow - 1]++;
                                     }
@@ -185,7 +184,7 @@ namespace FenroLia
                                 if ((irow > 0) && (irow < 11))
                                 {
                                     subtplist[irow - 1] = SubDeviceTypes.RfSwitcher;
-                                    if (this[irow - 1] != SubDeviceTypes.RfSwitcher)
+                                    if (this[irow] != SubDeviceTypes.RfSwitcher)
                                     {
                                         subtpcountlist[irow - 1]++;
                                     }
@@ -218,7 +217,7 @@ namespace FenroLia
                                 if ((irow > 0) && (irow < 11))
                                 {
                                     subtplist[irow - 1] = SubDeviceTypes.EDFA;
-                                    if (this[irow - 1] != SubDeviceTypes.EDFA)
+                                    if (this[irow] != SubDeviceTypes.EDFA)
                                     {
                                         subtpcountlist[irow - 1]++;
                                     }
@@ -252,7 +251,7 @@ namespace FenroLia
                                 if ((irow > 0) && (irow < 11))
                                 {
                                     subtplist[irow - 1] = SubDeviceTypes.DblReceiver;
-                                    if (this[irow - 1] != SubDeviceTypes.DblReceiver)
+                                    if (this[irow] != SubDeviceTypes.DblReceiver)
                                     {
                                         subtpcountlist[irow - 1]++;
                                     }
@@ -285,7 +284,7 @@ namespace FenroLia
                                 if ((irow > 0) && (irow < 11))
                                 {
                                     subtplist[irow - 1] = SubDeviceTypes.RetReceiver;
-                                    if (this[irow - 1] != SubDeviceTypes.RetReceiver)
+                                    if (this[irow] != SubDeviceTypes.RetReceiver)
                                     {
                                         subtpcountlist[irow - 1]++;
                                     }
@@ -318,7 +317,7 @@ namespace FenroLia
                                 if ((irow > 0) && (irow < 11))
                                 {
                                     subtplist[irow - 1] = SubDeviceTypes.Transmitter;
-                                    if (this[irow - 1] != SubDeviceTypes.Transmitter)
+                                    if (this[irow] != SubDeviceTypes.Transmitter)
                                     {
                                         subtpcountlist[irow - 1]++;
                                     }
@@ -335,7 +334,7 @@ namespace FenroLia
                 this.SuspendLayout();
 
                 // After both passes, subtpcountlist[k] is the number of times any table reported
-                // this slot while the indexer value at irow - 1 differed from that table's type. A
+                // this slot while the indexer value this[irow] differed from that table's type. A
                 // slot takes the new type only at a count of 2 or more, so a report seen in just
                 // one pass changes nothing. Example: the EDFA table lists the slot in both passes
                 // and the indexer holds another type, so the count is 2 and this[k + 1] becomes

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using System.Net;
-using adventnet.snmp.beans;
 using adventnet.snmp.snmp2;
 
 namespace FenroLia

@@ -2,9 +2,7 @@ using System;
 using System.Net;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using Crownwood.Magic.Docking;
 using adventnet.snmp.snmp2;
-using adventnet.mibs.util;
 
 namespace FenroLia
 {
@@ -165,7 +163,7 @@ namespace FenroLia
 					if(retSnmpPdu.VariableBindings.Count!=4)
 						return false;
 
-					this.wosHostAppVersion = 200;
+					this.wosHostAppVersion = (int)retSnmpPdu.GetVariable(0).ToValue();
 					// From here on, a reading with no value is skipped rather than failing the
 					// whole read. The field then keeps whatever it held before.
 					if(retSnmpPdu.GetVariable(1).ToValue()!=null)

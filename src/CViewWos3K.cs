@@ -4,10 +4,7 @@ namespace FenroLia
 {
     using System.Drawing;
     using System.Windows.Forms;
-    using FenroLia.RemoteWosManagerSystemMIBNamespace;
     using adventnet.snmp.snmp2;
-    using AdventNet.Mibs;
-    using DotNetMagic.Controls;
 
     public partial class CViewWos3K : CViewDevBase
     {

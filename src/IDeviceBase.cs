@@ -2,20 +2,12 @@ namespace FenroLia
 {
     using System.Windows.Forms;
 
-    using AdventNet.Snmp.Beans;
-    using AdventNet.Snmp.Snmp2.Mib;
 
     using Crownwood.DotNetMagic.Docking;
     using Crownwood.DotNetMagic.Common;
 
     using Crownwood.DotNetMagic.Controls;
-    using Crownwood.DotNetMagic.TreeList;
 
-    using FenroLia.CDataSources;
-    using FenroLia.CDataSources.CHFCTypes;
-    using FenroLia.CDataSources.CDelegates;
-    using FenroLia.CDataSources.CSnmpAPI;
-    using FenroLia.CDataSources.CReqRspListener;
 
     /// <summary>
     /// Contract for a managed device. Register, Unregister and UpdateDatabase each report success

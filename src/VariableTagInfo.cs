@@ -1,7 +1,7 @@
 using System;
 using System.Net.NetworkInformation;
 using adventnet.snmp.snmp2;
-using CDatabaseEngine;
+using static FenroLia.CDatabaseEngine;
 
 namespace FenroLia
 {

@@ -1,0 +1,285 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace FenroLia.Tests
+{
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+
+    /// <summary>
+    /// The program as Program.Main builds it (a fresh database beside it), with its main window
+    /// run on its own UI thread, shared by every test class of the "App" collection.
+    /// </summary>
+    public class AppFixture : IDisposable
+    {
+        public static readonly string RepoRoot = FindRepoRoot();
+        public CViewAppMain Main { get; private set; }
+
+        public AppFixture()
+        {
+            foreach (string name in new[] { "FenroLia.db", "traplogs", "operlogs" })
+            {
+                string path = Path.Combine(Application.StartupPath, name);
+                if (File.Exists(path))
+                    File.Delete(path);
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
+            }
+            // Under Mono the program's folder (Application.StartupPath) is the test host's, not
+            // the test output's: the files the program reads beside its exe are copied there.
+            string output = AppDomain.CurrentDomain.BaseDirectory;
+            foreach (string file in Directory.GetFiles(output, "*", SearchOption.AllDirectories))
+            {
+                string relative = file.Substring(output.Length).TrimStart('/');
+                if (relative.StartsWith("mibs/") || relative.StartsWith("alarmwavs/") || relative == "FenroLia.sql")
+                {
+                    string target = Path.Combine(Application.StartupPath, relative);
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target, true);
+                }
+            }
+            Start();
+        }
+
+        /// <summary>
+        /// Builds the main window on a new UI thread and waits until it is shown.
+        /// </summary>
+        public void Start()
+        {
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Exception error = null;
+            Thread ui = new Thread(() =>
+            {
+                Control.CheckForIllegalCrossThreadCalls = false;
+                try
+                {
+                    Main = new CViewAppMain();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                    ready.Set();
+                    return;
+                }
+                Main.Shown += (s, e) => ready.Set();
+                Application.Run(Main);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            if (!ready.WaitOne(60000))
+                throw new TimeoutException("The main window did not show.");
+            if (error != null)
+                throw error;
+        }
+
+        /// <summary>
+        /// Ends the program the way File > Exit does after "Yes" (exit row, kernel released), then
+        /// starts it again on the same database.
+        /// </summary>
+        public void Restart()
+        {
+            Exit();
+            Start();
+        }
+
+        public void Exit()
+        {
+            Ui(() =>
+            {
+                typeof(CViewAppMain).GetMethod("CViewAppMain_FormClosed", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(Main, new object[] { Main, new FormClosedEventArgs(CloseReason.UserClosing) });
+                Main.Dispose();
+            });
+        }
+
+        public void Ui(Action action)
+        {
+            Main.Invoke(action);
+        }
+
+        public T Ui<T>(Func<T> func)
+        {
+            return (T)Main.Invoke(func);
+        }
+
+        /// <summary>
+        /// Starts an action on the UI thread without waiting for it (it may open a modal dialog).
+        /// </summary>
+        public IAsyncResult Begin(Action trigger)
+        {
+            return Main.BeginInvoke(trigger);
+        }
+
+        /// <summary>
+        /// Waits until the started action has returned.
+        /// </summary>
+        public void End(IAsyncResult started)
+        {
+            if (!started.AsyncWaitHandle.WaitOne(30000))
+                throw new TimeoutException("The action did not return.");
+            Main.EndInvoke(started);
+        }
+
+        /// <summary>
+        /// Waits for an open, visible form of type T other than the main window.
+        /// </summary>
+        public T WaitForm<T>() where T : Form
+        {
+            return (T)WaitForm(f => f is T);
+        }
+
+        private Form WaitForm(Func<Form, bool> match)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                Form found = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Main && f.Visible && match(f)));
+                if (found != null)
+                    return found;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("No such form was shown.");
+        }
+
+        /// <summary>
+        /// Waits for a message box, returns "caption: text" and clicks its button as a user would.
+        /// </summary>
+        public string CloseMessageBox(string button = "OK")
+        {
+            Form box = WaitForm(f => f.GetType().Name == "MessageBoxForm");
+            return Ui(() =>
+            {
+                string text = box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+                return text;
+            });
+        }
+
+        /// <summary>
+        /// Runs a trigger that opens a modal T, drives T on the UI thread, and waits for the trigger.
+        /// </summary>
+        public void Dialog<T>(Action trigger, Action<T> drive) where T : Form
+        {
+            IAsyncResult started = Begin(trigger);
+            T form = WaitForm<T>();
+            Ui(() => drive(form));
+            End(started);
+        }
+
+        /// <summary>
+        /// Runs a trigger that shows a message box; returns the box's "caption: text".
+        /// </summary>
+        public string MessageBoxOf(Action trigger, string button = "OK")
+        {
+            IAsyncResult started = Begin(trigger);
+            string text = CloseMessageBox(button);
+            End(started);
+            return text;
+        }
+
+        /// <summary>
+        /// The control of that name inside a form or control.
+        /// </summary>
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).First();
+        }
+
+        /// <summary>
+        /// Polls a condition until it holds or the time runs out.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition, int timeoutMs = 10000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < timeoutMs)
+            {
+                if (condition())
+                    return true;
+                Thread.Sleep(100);
+            }
+            return condition();
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Exit();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private static string FindRepoRoot()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "stubs")))
+                dir = dir.Parent;
+            return dir == null ? null : dir.FullName;
+        }
+    }
+
+    /// <summary>
+    /// A device stand-in: Debian's snmpd with one of the stubs/*.conf configurations, listening
+    /// on UDP 161 of a loopback address. Disposing it stops it.
+    /// </summary>
+    public class Snmpd : IDisposable
+    {
+        private readonly Process _Process;
+
+        private Snmpd(Process process)
+        {
+            _Process = process;
+        }
+
+        public static Snmpd Start(string conf, string address)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("/usr/sbin/snmpd",
+                "-f -Lo -C -c " + Path.Combine(AppFixture.RepoRoot, conf) + " -p /tmp/snmpd-" + address + ".pid udp:" + address + ":161");
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.RedirectStandardError = true;
+            Process process = Process.Start(info);
+            process.OutputDataReceived += (s, e) => { };
+            process.ErrorDataReceived += (s, e) => { };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            Thread.Sleep(800);
+            return new Snmpd(process);
+        }
+
+        /// <summary>
+        /// Runs one of Debian's SNMP tools (snmptrap, snmpget, snmpset, ...) and returns its output.
+        /// </summary>
+        public static string Tool(string tool, string args)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("/usr/bin/" + tool, args);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            Process process = Process.Start(info);
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit(10000);
+            return output;
+        }
+
+        public void Dispose()
+        {
+            if (!_Process.HasExited)
+            {
+                _Process.Kill();
+                _Process.WaitForExit(5000);
+            }
+        }
+    }
+}
