@@ -32,11 +32,11 @@ namespace FenroLia
         private int _OnlineCount = 0;
         private bool _IsOnline = false;
 
-        private readonly Node _DevNode;
-        private readonly Node _InfoTP;
-        private readonly Node _InfoID;
-        private readonly Node _InfoMD;
-        private readonly Node _InfoSN;
+        private Node _DevNode;
+        private Node _InfoTP;
+        private Node _InfoID;
+        private Node _InfoMD;
+        private Node _InfoSN;
 
         /// <summary>
         /// A registered device from its stored row.
@@ -57,7 +57,7 @@ namespace FenroLia
             _ROCommunity = row.ROCommunity ?? string.Empty;
             _RWCommunity = row.RWCommunity ?? string.Empty;
 
-            CreateNodes(out _DevNode, out _InfoTP, out _InfoID, out _InfoMD, out _InfoSN);
+            CreateNodes();
             CAppKernel.AddDevice(this);
         }
 
@@ -70,7 +70,7 @@ namespace FenroLia
             _NetType = nettype;
             _IsRegister = false;
 
-            CreateNodes(out _DevNode, out _InfoTP, out _InfoID, out _InfoMD, out _InfoSN);
+            CreateNodes();
             CAppKernel.AddDevice(this);
         }
 
@@ -388,30 +388,30 @@ namespace FenroLia
             return row;
         }
 
-        private void CreateNodes(out Node devnode, out Node infotp, out Node infoid, out Node infomd, out Node infosn)
+        private void CreateNodes()
         {
-            devnode = new Node(NetAddress);
-            devnode.Tag = this;
+            _DevNode = new Node(NetAddress);
+            _DevNode.Tag = this;
             int image = (int)CAppKernel.AppImgList16x16Names.DeviceIP;
             if (NetType == CDatabaseEngine.NetTypes.DeviceMAC)
                 image = (int)CAppKernel.AppImgList16x16Names.DeviceMAC;
             else if (NetType == CDatabaseEngine.NetTypes.HeaderControl)
                 image = (int)CAppKernel.AppImgList16x16Names.SubnetDev;
-            devnode.ImageIndex = devnode.SelectedImageIndex = image;
+            _DevNode.ImageIndex = _DevNode.SelectedImageIndex = image;
 
-            infotp = CreateInfoNode(devnode, CAppKernel.AppImgList16x16Names.DevInfoTP);
-            infoid = CreateInfoNode(devnode, CAppKernel.AppImgList16x16Names.DevInfoID);
-            infomd = CreateInfoNode(devnode, CAppKernel.AppImgList16x16Names.DevInfoMD);
-            infosn = CreateInfoNode(devnode, CAppKernel.AppImgList16x16Names.DevInfoSN);
-            ShowNodeInfo(devnode, infotp, infoid, infomd, infosn);
+            _InfoTP = CreateInfoNode(CAppKernel.AppImgList16x16Names.DevInfoTP);
+            _InfoID = CreateInfoNode(CAppKernel.AppImgList16x16Names.DevInfoID);
+            _InfoMD = CreateInfoNode(CAppKernel.AppImgList16x16Names.DevInfoMD);
+            _InfoSN = CreateInfoNode(CAppKernel.AppImgList16x16Names.DevInfoSN);
+            ShowNodeInfo();
         }
 
-        private Node CreateInfoNode(Node devnode, CAppKernel.AppImgList16x16Names image)
+        private Node CreateInfoNode(CAppKernel.AppImgList16x16Names image)
         {
             Node info = new Node(string.Empty);
             info.Tag = this;
             info.ImageIndex = info.SelectedImageIndex = (int)image;
-            devnode.Nodes.Add(info);
+            _DevNode.Nodes.Add(info);
             return info;
         }
 
@@ -419,19 +419,19 @@ namespace FenroLia
         {
             RunOnTree(delegate
             {
-                ShowNodeInfo(_DevNode, _InfoTP, _InfoID, _InfoMD, _InfoSN);
+                ShowNodeInfo();
                 CAppKernel.ViewCommPrpty.UpdateDevice(this);
             });
         }
 
-        private void ShowNodeInfo(Node devnode, Node infotp, Node infoid, Node infomd, Node infosn)
+        private void ShowNodeInfo()
         {
-            devnode.Text = (Name.Length > 0) ? NetAddress + " " + Name : NetAddress;
-            devnode.ForeColor = IsOnline ? SystemColors.WindowText : Color.Gray;
-            infotp.Text = "Type: " + HFCType.ToString();
-            infoid.Text = "ID: " + ID;
-            infomd.Text = "Model: " + MD;
-            infosn.Text = "Serial: " + SN;
+            _DevNode.Text = (Name.Length > 0) ? NetAddress + " " + Name : NetAddress;
+            _DevNode.ForeColor = IsOnline ? SystemColors.WindowText : Color.Gray;
+            _InfoTP.Text = "Type: " + HFCType.ToString();
+            _InfoID.Text = "ID: " + ID;
+            _InfoMD.Text = "Model: " + MD;
+            _InfoSN.Text = "Serial: " + SN;
         }
 
         /// <summary>

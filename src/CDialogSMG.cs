@@ -103,7 +103,7 @@ namespace FenroLia
             SerialPort port = _SMGPort;
             if ((port == null) || (!port.IsOpen))
                 return;
-            string[] numbers = Settings.Default.SMGPhoneNumbers.Split(new char[] { ',', ';', ' ' },
+            string[] numbers = (Settings.Default.SMGPhoneNumbers ?? string.Empty).Split(new char[] { ',', ';', ' ' },
                 StringSplitOptions.RemoveEmptyEntries);
             lock (port)
             {

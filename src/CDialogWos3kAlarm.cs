@@ -139,32 +139,33 @@ namespace FenroLia
             // labelValue, textBoxValue
             // 
             this.labelValue.Location = new Point(12, 15);
-            this.labelValue.Size = new Size(150, 16);
+            this.labelValue.Size = new Size(210, 16);
             this.textBoxValue.Name = "textBoxValue";
-            this.textBoxValue.Location = new Point(170, 12);
+            this.textBoxValue.Location = new Point(230, 12);
             this.textBoxValue.Size = new Size(110, 21);
             this.textBoxValue.ReadOnly = true;
+            this.textBoxValue.TabStop = false;
             // 
             // labelHI, textBoxHI
             // 
             this.labelHI.Location = new Point(12, 45);
-            this.labelHI.Size = new Size(150, 16);
+            this.labelHI.Size = new Size(210, 16);
             this.textBoxHI.Name = "textBoxHI";
-            this.textBoxHI.Location = new Point(170, 42);
+            this.textBoxHI.Location = new Point(230, 42);
             this.textBoxHI.Size = new Size(110, 21);
             // 
             // labelLO, textBoxLO
             // 
             this.labelLO.Location = new Point(12, 75);
-            this.labelLO.Size = new Size(150, 16);
+            this.labelLO.Size = new Size(210, 16);
             this.textBoxLO.Name = "textBoxLO";
-            this.textBoxLO.Location = new Point(170, 72);
+            this.textBoxLO.Location = new Point(230, 72);
             this.textBoxLO.Size = new Size(110, 21);
             // 
             // buttonSet
             // 
             this.buttonSet.Name = "buttonSet";
-            this.buttonSet.Location = new Point(90, 110);
+            this.buttonSet.Location = new Point(150, 110);
             this.buttonSet.Size = new Size(90, 25);
             this.buttonSet.Text = "Set";
             this.buttonSet.Click += new EventHandler(this.buttonSet_Click);
@@ -172,7 +173,7 @@ namespace FenroLia
             // buttonCancel
             // 
             this.buttonCancel.Name = "buttonCancel";
-            this.buttonCancel.Location = new Point(190, 110);
+            this.buttonCancel.Location = new Point(250, 110);
             this.buttonCancel.Size = new Size(90, 25);
             this.buttonCancel.Text = "Close";
             this.buttonCancel.DialogResult = DialogResult.Cancel;
@@ -181,7 +182,7 @@ namespace FenroLia
             // 
             this.AcceptButton = this.buttonSet;
             this.CancelButton = this.buttonCancel;
-            this.ClientSize = new Size(295, 148);
+            this.ClientSize = new Size(355, 148);
             this.Controls.Add(this.labelValue);
             this.Controls.Add(this.textBoxValue);
             this.Controls.Add(this.labelHI);

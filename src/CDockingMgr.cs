@@ -60,13 +60,11 @@ namespace FenroLia
         public void ShowContent(Content content)
         {
             _DockingManager.ShowContent(content);
-            SetChecked(content, true);
         }
 
         public void HideContent(Content content)
         {
             _DockingManager.HideContent(content);
-            SetChecked(content, false);
         }
 
         public void ShowAllContents()
@@ -81,15 +79,6 @@ namespace FenroLia
             _DockingManager.HideAllContents();
             foreach (ToolStripMenuItem item in _MenuItems)
                 item.Checked = false;
-        }
-
-        private void SetChecked(Content content, bool check)
-        {
-            foreach (ToolStripMenuItem item in _MenuItems)
-            {
-                if (item.Tag == content)
-                    item.Checked = check;
-            }
         }
     }
 }

@@ -15,10 +15,14 @@ namespace FenroLia
         {
             // The tool bar is made before the menu, and the panel keeps its rows in the order the
             // strips join, so the tool bar joins once the menu is in: the menu row stays on top.
+            // Mono's panel sizes itself to one row only, so its least height holds both rows.
             container.ControlAdded += delegate(object sender, ControlEventArgs e)
             {
                 if ((e.Control is MenuStrip) && (Parent == null))
+                {
                     container.Controls.Add(this);
+                    container.MinimumSize = new System.Drawing.Size(0, e.Control.Height + Height);
+                }
             };
 
             GripStyle = ToolStripGripStyle.Visible;

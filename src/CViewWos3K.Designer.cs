@@ -46,11 +46,11 @@ namespace FenroLia
             }
             set
             {
-                if ((slot < 1) || (slot > 10))
+                if ((slot < 1) || (slot > 10) || (_SlotTypes[slot - 1] == value))
                     return;
                 _SlotTypes[slot - 1] = value;
                 RadioButton rb = radioButtonSlots[slot - 1];
-                string text = "Slot " + slot.ToString() + " " + SubDeviceNames[(int)value];
+                string text = ("Slot " + slot.ToString() + " " + SubDeviceNames[(int)value]).TrimEnd();
                 // The poll worker sets slots from its own thread.
                 if (rb.InvokeRequired)
                     rb.BeginInvoke(new MethodInvoker(delegate { rb.Text = text; }));

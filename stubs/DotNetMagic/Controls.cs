@@ -45,16 +45,6 @@ namespace Crownwood.DotNetMagic.Controls
             _Items = items;
         }
 
-        public int Count
-        {
-            get { return _Items.Count; }
-        }
-
-        public Node this[int index]
-        {
-            get { return (Node)_Items[index]; }
-        }
-
         public void Add(Node node)
         {
             _Items.Add(node);

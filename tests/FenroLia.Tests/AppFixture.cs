@@ -25,8 +25,27 @@ namespace FenroLia.Tests
         public static readonly string RepoRoot = FindRepoRoot();
         public CViewAppMain Main { get; private set; }
 
+        private static System.Net.Sockets.TcpListener _RunLock;
+
         public AppFixture()
         {
+            // One test run at a time on this machine (they share UDP 162 and the program's folder):
+            // a listening loopback port serves as the lock, freed when the run ends.
+            for (int i = 0; _RunLock == null; i++)
+            {
+                try
+                {
+                    System.Net.Sockets.TcpListener run = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 47162);
+                    run.Start();
+                    _RunLock = run;
+                }
+                catch (System.Net.Sockets.SocketException)
+                {
+                    if (i > 1800)
+                        throw;
+                    Thread.Sleep(1000);
+                }
+            }
             foreach (string name in new[] { "FenroLia.db", "traplogs", "operlogs" })
             {
                 string path = Path.Combine(Application.StartupPath, name);

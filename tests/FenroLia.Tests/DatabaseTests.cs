@@ -105,7 +105,7 @@ namespace FenroLia.Tests
                 Assert.Empty(CAppKernel.DatabaseEngine.TrapLogTableGetAllRows());
                 // Only the two backup rows, written after the clear, are left in the operation table.
                 Assert.Equal(new[] { OperLogTypes.BackupOperLog, OperLogTypes.BackupTrapLog },
-                    CAppKernel.DatabaseEngine.OperLogTableGetAllRows().Select(r => r.OperLogType));
+                    CAppKernel.DatabaseEngine.OperLogTableGetAllRows().Select(r => r.OperLogType).ToArray());
             });
             Assert.Contains("Content=archived alarm", Archive("traplogs"));
             Assert.Contains("Content=archived operation", Archive("operlogs"));

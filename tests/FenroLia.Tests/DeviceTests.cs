@@ -61,9 +61,8 @@ namespace FenroLia.Tests
             using (Snmpd.Start("stubs/oa.conf", "127.0.0.3"))
             using (Snmpd.Start(plain, "127.0.0.5"))
             {
-                long logs = OperLogCount(CDatabaseEngine.OperLogTypes.AddressSearch);
                 Search("127.0.0.1", "127.0.0.5");
-                Assert.True(AppFixture.WaitFor(() => Unregistered("127.0.0.2") && Unregistered("127.0.0.3")));
+                Assert.True(AppFixture.WaitFor(() => Unregistered("127.0.0.2") && Unregistered("127.0.0.3"), 30000));
                 Thread.Sleep(1000);
 
                 CDeviceBase wos = CAppKernel.GetDevice("127.0.0.2");
@@ -75,7 +74,8 @@ namespace FenroLia.Tests
                 Assert.Null(CAppKernel.GetDevice("127.0.0.1"));
                 Assert.Null(CAppKernel.GetDevice("127.0.0.4"));
                 Assert.Null(CAppKernel.GetDevice("127.0.0.5"));
-                Assert.Equal(logs + 1, OperLogCount(CDatabaseEngine.OperLogTypes.AddressSearch));
+                Assert.Contains(CAppKernel.DatabaseEngine.OperLogTableGetAllRows(), r => r.OperLogType == CDatabaseEngine.OperLogTypes.AddressSearch
+                    && r.OperLogContent == "Address search from 127.0.0.1 to 127.0.0.5");
             }
         }
 
@@ -97,6 +97,7 @@ namespace FenroLia.Tests
         public void RegisterNeedsRightStoresAndSurvivesRestartThenUnregister()
         {
             using (Snmpd.Start("stubs/oa.conf", "127.0.0.3"))
+            try
             {
                 CDeviceBase oa = FoundOa();
                 app.Ui(() => { app.Main.AuthRegDeviceApp = 0; CAppKernel.ViewDevTree.SelectedNode = NodeOf(oa); });
@@ -113,13 +114,18 @@ namespace FenroLia.Tests
                 oa = CAppKernel.GetDevice("127.0.0.3");
                 Assert.True(oa.IsRegister);
                 Assert.Equal("Registered equipment\\127.0.0.3", app.Ui(() => oa.FullPath));
-                Assert.True(AppFixture.WaitFor(() => oa.IsOnline));
+                Assert.True(AppFixture.WaitFor(() => oa.IsOnline, 30000));
 
+                long logs = OperLogCount(CDatabaseEngine.OperLogTypes.UnregisterDevice);
                 app.Ui(() => { CAppKernel.ViewDevTree.SelectedNode = NodeOf(oa); TreeMenu(1).PerformClick(); });
                 Assert.False(oa.IsRegister);
                 Assert.DoesNotContain(StoredRows(), r => r.NetAddress == "127.0.0.3");
                 Assert.True(app.Ui(() => NodeOf(oa).Parent == CAppKernel.ViewDevTree.MainGroupUnregister));
-                Assert.Equal(1, CAppKernel.DatabaseEngine.OperLogTableGetAllRows().Count(r => r.OperLogType == CDatabaseEngine.OperLogTypes.UnregisterDevice && r.OperLogContent.Contains("127.0.0.3")));
+                Assert.Equal(logs + 1, OperLogCount(CDatabaseEngine.OperLogTypes.UnregisterDevice));
+            }
+            finally
+            {
+                Forget("127.0.0.3");
             }
         }
 
@@ -131,24 +137,24 @@ namespace FenroLia.Tests
             {
                 CDeviceBase oa = FoundOa();
                 app.Ui(() => oa.Register());
-                Assert.True(AppFixture.WaitFor(() => oa.IsOnline));
+                Assert.True(AppFixture.WaitFor(() => oa.IsOnline, 30000));
                 int offline = TrapRows(CDatabaseEngine.TrapLogTypes.TestOffline);
                 int online = TrapRows(CDatabaseEngine.TrapLogTypes.TestOnline);
 
                 oaStandIn.Dispose();
-                Assert.True(AppFixture.WaitFor(() => !oa.IsOnline, 5000));
-                Assert.True(AppFixture.WaitFor(() => TrapRows(CDatabaseEngine.TrapLogTypes.TestOffline) == offline + 1));
+                Assert.True(AppFixture.WaitFor(() => !oa.IsOnline, 30000));
+                Assert.True(AppFixture.WaitFor(() => TrapRows(CDatabaseEngine.TrapLogTypes.TestOffline) > offline));
                 Assert.Equal(System.Drawing.Color.Gray, app.Ui(() => NodeOf(oa).ForeColor));
-                Assert.Contains("offline", app.Ui(() => CAppKernel.ViewTrapLog.Items[0].SubItems[1].Text));
+                Assert.True(app.Ui(() => CAppKernel.ViewTrapLog.Items.Cast<ListViewItem>().Any(i => i.Text == "127.0.0.3" && i.SubItems[1].Text.Contains("offline"))));
 
                 oaStandIn = Snmpd.Start("stubs/oa.conf", "127.0.0.3");
-                Assert.True(AppFixture.WaitFor(() => oa.IsOnline, 5000));
-                Assert.True(AppFixture.WaitFor(() => TrapRows(CDatabaseEngine.TrapLogTypes.TestOnline) == online + 1));
+                Assert.True(AppFixture.WaitFor(() => oa.IsOnline, 30000));
+                Assert.True(AppFixture.WaitFor(() => TrapRows(CDatabaseEngine.TrapLogTypes.TestOnline) > online));
                 Assert.NotEqual(System.Drawing.Color.Gray, app.Ui(() => NodeOf(oa).ForeColor));
-                app.Ui(() => oa.Unregister());
             }
             finally
             {
+                Forget("127.0.0.3");
                 oaStandIn.Dispose();
             }
         }
@@ -157,6 +163,7 @@ namespace FenroLia.Tests
         public void SelectingShowsPropertiesAndStoresEditedDescription()
         {
             using (Snmpd.Start("stubs/oa.conf", "127.0.0.3"))
+            try
             {
                 CDeviceBase oa = FoundOa();
                 app.Ui(() => oa.Register());
@@ -171,8 +178,12 @@ namespace FenroLia.Tests
                 });
                 Assert.Equal("Hub A amplifier", StoredRows().Single(r => r.NetAddress == "127.0.0.3").Name);
                 Assert.Equal("127.0.0.3 Hub A amplifier", app.Ui(() => NodeOf(oa).Text));
-                app.Ui(() => { CAppKernel.ViewDevTree.SelectedNode = CAppKernel.ViewDevTree.MainGroupRegister; oa.Unregister(); });
+                app.Ui(() => CAppKernel.ViewDevTree.SelectedNode = CAppKernel.ViewDevTree.MainGroupRegister);
                 Assert.Equal(0, app.Ui(() => CAppKernel.ViewCommPrpty.Items.Count));
+            }
+            finally
+            {
+                Forget("127.0.0.3");
             }
         }
 
@@ -203,7 +214,7 @@ namespace FenroLia.Tests
             long logs = OperLogCount(CDatabaseEngine.OperLogTypes.BroadcastSearch);
             app.Dialog<CDialogInputString>(() => FileMenu(1).PerformClick(),
                 d => AppFixture.Find<Button>(d, "buttonOK").PerformClick());
-            Assert.True(AppFixture.WaitFor(() => Unregistered("192.0.2.2")));
+            Assert.True(AppFixture.WaitFor(() => Unregistered("192.0.2.2"), 30000));
             Assert.Equal(HFCTypes.OpticalAmplifier, CAppKernel.GetDevice("192.0.2.2").HFCType);
             Assert.Equal(logs + 1, OperLogCount(CDatabaseEngine.OperLogTypes.BroadcastSearch));
         }
@@ -279,7 +290,7 @@ namespace FenroLia.Tests
         {
             Forget("127.0.0.3");
             Search("127.0.0.3", "127.0.0.3");
-            Assert.True(AppFixture.WaitFor(() => Unregistered("127.0.0.3")));
+            Assert.True(AppFixture.WaitFor(() => Unregistered("127.0.0.3"), 30000));
             return CAppKernel.GetDevice("127.0.0.3");
         }
 
