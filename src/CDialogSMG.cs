@@ -57,7 +57,6 @@ namespace FenroLia
             try
             {
                 SerialPort port = new SerialPort(portName, 9600, Parity.None, 8, StopBits.One);
-                port.NewLine = "\r";
                 port.ReadTimeout = 5000;
                 port.WriteTimeout = 5000;
                 port.Open();

@@ -25,6 +25,7 @@ namespace FenroLia
             using (OpenFileDialog diag = new OpenFileDialog())
             {
                 diag.Title = "Select the background image";
+                diag.InitialDirectory = Application.StartupPath;
                 diag.Filter = "Image files (*.bmp;*.jpg;*.jpeg;*.gif;*.png)|*.bmp;*.jpg;*.jpeg;*.gif;*.png|All files (*.*)|*.*";
                 if (diag.ShowDialog(CAppKernel.ViewAppMain) != DialogResult.OK)
                     return;

@@ -67,6 +67,8 @@ namespace FenroLia.Tests
                     File.Copy(file, target, true);
                 }
             }
+            // No sound device here: the alarm sounds play into ALSA's null device.
+            Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", "/usr/share/alsa/alsa.conf:" + Path.Combine(RepoRoot, "stubs/alsa-null.conf"));
             Start();
         }
 
@@ -266,6 +268,7 @@ namespace FenroLia.Tests
         {
             ProcessStartInfo info = new ProcessStartInfo("/usr/sbin/snmpd",
                 "-f -Lo -C -c " + Path.Combine(AppFixture.RepoRoot, conf) + " -p /tmp/snmpd-" + address + ".pid udp:" + address + ":161");
+            info.WorkingDirectory = AppFixture.RepoRoot;
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             info.RedirectStandardError = true;

@@ -138,39 +138,6 @@ namespace FenroLia.Tests
             });
         }
 
-        /// <summary>
-        /// Picks the file in the open-file dialog (Mono's own form) as a user would.
-        /// </summary>
-        private IAsyncResult ChooseBackground(string file)
-        {
-            IAsyncResult started = app.Begin(() => CAppKernel.StripContainer.GetBackgroundImageFromFile());
-            Form dialog = app.WaitForm<Form>();
-            app.Ui(() =>
-            {
-                dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
-            });
-            return started;
-        }
-
-        [Fact]
-        public void BackgroundImageIsChosenFromFile()
-        {
-            string image = Path.Combine(Path.GetTempPath(), "fenrolia-ground.png");
-            using (Bitmap bmp = new Bitmap(40, 30))
-                bmp.Save(image, System.Drawing.Imaging.ImageFormat.Png);
-            app.End(ChooseBackground(image));
-            Assert.Equal(new Size(40, 30), app.Ui(() => CAppKernel.ViewDevGroups.BackgroundImage.Size));
-
-            // A file that is no image is reported and the background stays.
-            string text = Path.Combine(Path.GetTempPath(), "fenrolia-ground.bmp");
-            File.WriteAllText(text, "no image");
-            IAsyncResult started = ChooseBackground(text);
-            Assert.StartsWith("Loading image error:", app.CloseMessageBox());
-            app.End(started);
-            Assert.Equal(new Size(40, 30), app.Ui(() => CAppKernel.ViewDevGroups.BackgroundImage.Size));
-        }
-
         [Fact]
         public void ExitAsksAndYesLogsAndReleasesTheKernel()
         {

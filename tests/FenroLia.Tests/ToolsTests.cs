@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -115,10 +116,9 @@ namespace FenroLia.Tests
             Form form = app.WaitForm<Form>();
             app.Ui(() =>
             {
-                // Mono's file dialog form: its FileDialog's name box and Open button.
-                object dialog = form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Text = file;
-                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+                // Mono's open-file dialog: its file name box and Open button.
+                form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                form.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
             });
             app.End(started);
             Assert.Equal(new Size(7, 5), app.Ui(() => CAppKernel.ViewDevGroups.BackgroundImage.Size));

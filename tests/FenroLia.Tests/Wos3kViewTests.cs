@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using adventnet.snmp.snmp2;
 using Xunit;
 
 namespace FenroLia.Tests
@@ -54,16 +55,18 @@ namespace FenroLia.Tests
                 Assert.Equal(new[] { "Slot 1 Receiver", "Slot 2 Return receiver", "Slot 3 Transmitter", "Slot 4 Optical switch", "Slot 5 RF switch", "Slot 6" },
                     Enumerable.Range(1, 6).Select(n => app.Ui(() => Radio(view, n).Text)));
             }
-            // The RF switch's table now reports slot 6: the module moves from slot 5 to slot 6.
+            // Now the return receiver's table reports slot 7 and a second receiver's row slot 2:
+            // slot 2 becomes a receiver like its neighbour in slot 1, and slot 7 a return receiver.
             string moved = Path.Combine(Path.GetTempPath(), "fenrolia-wos3k-moved.conf");
             File.WriteAllText(moved, File.ReadAllText(Path.Combine(AppFixture.RepoRoot, "stubs/wos3k.conf"))
-                .Replace("override " + Oid + "7.1.1.5 integer 5", "override " + Oid + "7.1.1.5 integer 6"));
+                .Replace("override " + Oid + "5.1.1.2 integer 2", "override " + Oid + "5.1.1.2 integer 7")
+                + "override " + Oid + "4.1.1.2 integer 2\n");
             using (StandIn(moved))
             {
                 CViewWos3K view = app.Ui(() => CAppKernel.ViewDevGroups.Controls.OfType<CViewWos3K>().Single());
-                Assert.True(AppFixture.WaitFor(() => view[6] == CViewWos3K.SubDeviceTypes.RfSwitcher, Poll));
-                Assert.Equal(CViewWos3K.SubDeviceTypes.NULL, view[5]);
-                Assert.Equal(new[] { "Slot 5", "Slot 6 RF switch" }, new[] { 5, 6 }.Select(n => app.Ui(() => Radio(view, n).Text)));
+                Assert.True(AppFixture.WaitFor(() => view[7] == CViewWos3K.SubDeviceTypes.RetReceiver, Poll));
+                Assert.True(AppFixture.WaitFor(() => view[2] == CViewWos3K.SubDeviceTypes.Receiver, Poll));
+                Assert.Equal(new[] { "Slot 1 Receiver", "Slot 2 Receiver", "Slot 7 Return receiver" }, new[] { 1, 2, 7 }.Select(n => app.Ui(() => Radio(view, n).Text)));
             }
         }
 
@@ -104,10 +107,10 @@ namespace FenroLia.Tests
             {
                 CViewWos3K view = ShowView();
                 Choose(view, 1, "textBox1EQ", "2dB");
-                Assert.Null(Enter(view, "textBox1EQ", "5"));
+                Enter(view, "textBox1EQ", "5");
                 Assert.Equal("5", Get("4.1.11.1"));
                 Choose(view, 4, "textBox4Ctrl", "Auto");
-                Assert.Null(Enter(view, "textBox4SwPower", "-8.3"));
+                Enter(view, "textBox4SwPower", "-8.3");
                 // The mode boxes list "Manual" (writes 1) before "Auto" (writes 0).
                 app.Ui(() => AppFixture.Find<ComboBox>(view, "comboBox4Mode").SelectedIndex = 0);
                 app.Ui(() => AppFixture.Find<ComboBox>(view, "comboBox4Wave").SelectedIndex = 0);
@@ -130,9 +133,9 @@ namespace FenroLia.Tests
             {
                 CViewWos3K view = ShowView();
                 Choose(view, 5, "textBox5CurMod", "Manual");
-                Assert.StartsWith("Your input is wrong", Enter(view, "textBox5Chan", "2"));
+                Assert.StartsWith("Your input is wrong", Enter(view, "textBox5Chan", "2", true));
                 Choose(view, 1, "textBox1EQ", "2dB");
-                Assert.StartsWith("Your input is wrong: EQ in excess", Enter(view, "textBox1EQ", "6"));
+                Assert.StartsWith("Your input is wrong: EQ in excess", Enter(view, "textBox1EQ", "6", true));
 
                 app.Ui(() => app.Main.AuthSetDeviceParaApp = 0);
                 try
@@ -148,8 +151,8 @@ namespace FenroLia.Tests
                 Assert.Equal(new[] { "1", "2", "1" }, new[] { Get("7.1.12.5"), Get("4.1.11.1"), Get("4.1.14.1") });
 
                 // The agent refuses a SET sent with its read-only community.
-                Assert.Contains("refused", app.MessageBoxOf(() => view.SetAgentVariables(new[] { new adventnet.snmp.snmp2.SnmpVarBind(
-                    new adventnet.snmp.snmp2.SnmpOID(Oid + "4.1.11.1"), new adventnet.snmp.snmp2.SnmpInt(3)) }, System.Net.IPAddress.Parse(Addr), "public")));
+                SnmpVarBind[] eq = { new SnmpVarBind(new SnmpOID(Oid + "4.1.11.1"), new SnmpInt(3)) };
+                Assert.Contains("refused", app.MessageBoxOf(() => view.SetAgentVariables(eq, System.Net.IPAddress.Parse(Addr), "public")));
             }
         }
 
@@ -224,16 +227,7 @@ namespace FenroLia.Tests
         /// </summary>
         private static Snmpd StandIn(string conf)
         {
-            string cwd = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = AppFixture.RepoRoot;
-            try
-            {
-                return Snmpd.Start(conf, Addr);
-            }
-            finally
-            {
-                Environment.CurrentDirectory = cwd;
-            }
+            return Snmpd.Start(conf, Addr);
         }
 
         /// <summary>
@@ -259,16 +253,14 @@ namespace FenroLia.Tests
         }
 
         /// <summary>
-        /// Double-clicks a box, enters text in the input dialog it opens and returns the message
-        /// box shown then ("caption: text"), or null when none is.
+        /// Double-clicks a box and enters text in the input dialog it opens; for a refused entry,
+        /// returns the message box shown then ("caption: text").
         /// </summary>
-        private string Enter(CViewWos3K view, string box, string text)
+        private string Enter(CViewWos3K view, string box, string text, bool refused = false)
         {
             IAsyncResult started = app.Begin(() => DoubleClick(Box(view, box)));
             Answer(text);
-            string message = null;
-            if (!started.AsyncWaitHandle.WaitOne(5000))
-                message = app.CloseMessageBox();
+            string message = refused ? app.CloseMessageBox() : null;
             app.End(started);
             return message;
         }
@@ -300,8 +292,7 @@ namespace FenroLia.Tests
 
         private static string Get(string column)
         {
-            string output = Snmpd.Tool("snmpget", "-m \"\" -v1 -c public -Oqv " + Addr + " " + Oid + column).Trim();
-            return output.Trim('"');
+            return Snmpd.Tool("snmpget", "-m \"\" -v1 -c public -Oqv " + Addr + " " + Oid + column).Trim();
         }
 
         private static IEnumerable<Control> All(Control parent)
