@@ -28,6 +28,22 @@ namespace adventnet.snmp.snmp2
 
         internal abstract byte[] Contents();
 
+        /// <summary>
+        /// The shortest two's complement contents of an integer kind's value.
+        /// </summary>
+        internal static byte[] EncodeInteger(long value)
+        {
+            byte[] all = BitConverter.GetBytes(value);
+            Array.Reverse(all);
+            int skip = 0;
+            // Drops leading bytes that only repeat the sign of the next one.
+            while (skip < 7 && ((all[skip] == 0 && all[skip + 1] < 0x80) || (all[skip] == 0xFF && all[skip + 1] >= 0x80)))
+                skip++;
+            byte[] res = new byte[8 - skip];
+            Array.Copy(all, skip, res, 0, res.Length);
+            return res;
+        }
+
         public sbyte[] ToBytes()
         {
             return AdventNetUtil.ToSByteArray(Contents());
@@ -71,15 +87,7 @@ namespace adventnet.snmp.snmp2
 
         internal override byte[] Contents()
         {
-            byte[] all = BitConverter.GetBytes(_Value);
-            Array.Reverse(all);
-            int skip = 0;
-            // Drops leading bytes that only repeat the sign of the next one.
-            while (skip < 3 && ((all[skip] == 0 && all[skip + 1] < 0x80) || (all[skip] == 0xFF && all[skip + 1] >= 0x80)))
-                skip++;
-            byte[] res = new byte[4 - skip];
-            Array.Copy(all, skip, res, 0, res.Length);
-            return res;
+            return EncodeInteger(_Value);
         }
     }
 
@@ -265,14 +273,7 @@ namespace adventnet.snmp.snmp2
 
         internal override byte[] Contents()
         {
-            byte[] all = BitConverter.GetBytes(_Value);
-            Array.Reverse(all);
-            int skip = 0;
-            while (skip < 7 && all[skip] == 0 && all[skip + 1] < 0x80)
-                skip++;
-            byte[] res = new byte[8 - skip];
-            Array.Copy(all, skip, res, 0, res.Length);
-            return res;
+            return EncodeInteger(_Value);
         }
     }
 
