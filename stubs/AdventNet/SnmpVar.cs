@@ -65,29 +65,16 @@ namespace adventnet.snmp.snmp2
         }
     }
 
-    public class SnmpInt : SnmpVar
+    public class SnmpInt : SnmpNumber
     {
-        private readonly int _Value;
-
         public SnmpInt(int value)
-            : base(0x02)
+            : base(0x02, value)
         {
-            _Value = value;
         }
 
         public override object ToValue()
         {
-            return _Value;
-        }
-
-        public override string ToString()
-        {
-            return _Value.ToString();
-        }
-
-        internal override byte[] Contents()
-        {
-            return EncodeInteger(_Value);
+            return (int)Value;
         }
     }
 
@@ -249,45 +236,45 @@ namespace adventnet.snmp.snmp2
     }
 
     /// <summary>
-    /// The unsigned 32-bit kinds; ToValue gives a long.
+    /// The integer kinds: INTEGER (SnmpInt) and the unsigned 32-bit kinds, whose ToValue gives a long.
     /// </summary>
-    public abstract class SnmpUnsigned : SnmpVar
+    public abstract class SnmpNumber : SnmpVar
     {
-        private readonly long _Value;
+        protected readonly long Value;
 
-        protected SnmpUnsigned(byte tag, long value)
+        protected SnmpNumber(byte tag, long value)
             : base(tag)
         {
-            _Value = value;
+            Value = value;
         }
 
         public override object ToValue()
         {
-            return _Value;
+            return Value;
         }
 
         public override string ToString()
         {
-            return _Value.ToString();
+            return Value.ToString();
         }
 
         internal override byte[] Contents()
         {
-            return EncodeInteger(_Value);
+            return EncodeInteger(Value);
         }
     }
 
-    public class SnmpCounter : SnmpUnsigned
+    public class SnmpCounter : SnmpNumber
     {
         public SnmpCounter(long value) : base(0x41, value) { }
     }
 
-    public class SnmpGauge : SnmpUnsigned
+    public class SnmpGauge : SnmpNumber
     {
         public SnmpGauge(long value) : base(0x42, value) { }
     }
 
-    public class SnmpTimeticks : SnmpUnsigned
+    public class SnmpTimeticks : SnmpNumber
     {
         public SnmpTimeticks(long value) : base(0x43, value) { }
     }
