@@ -126,12 +126,19 @@ namespace FenroLia.Tests
 
         public void Ui(Action action)
         {
-            Main.Invoke(action);
+            Ui<object>(() => { action(); return null; });
         }
 
+        /// <summary>
+        /// Runs a function on the UI thread; a UI thread that does not answer fails the test
+        /// instead of stopping the run.
+        /// </summary>
         public T Ui<T>(Func<T> func)
         {
-            return (T)Main.Invoke(func);
+            IAsyncResult started = Main.BeginInvoke(func);
+            if (!started.AsyncWaitHandle.WaitOne(60000))
+                throw new TimeoutException("The UI thread did not answer.");
+            return (T)Main.EndInvoke(started);
         }
 
         /// <summary>
@@ -164,12 +171,29 @@ namespace FenroLia.Tests
         {
             for (int i = 0; i < 300; i++)
             {
-                Form found = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Main && f.Visible && match(f)));
+                Form found = Ui(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Main && !f.IsDisposed && f.Visible && match(f)));
                 if (found != null)
                     return found;
                 Thread.Sleep(100);
             }
-            throw new TimeoutException("No such form was shown.");
+            throw new TimeoutException("No such form was shown; open: " + Ui(() => string.Join(" | ", Application.OpenForms.Cast<Form>()
+                .Select(f => f.GetType().Name + " \"" + f.Text + "\" " + string.Join(",", f.Controls.OfType<Button>().Select(b => b.Text))))));
+        }
+
+        /// <summary>
+        /// Closes the dialogs and message boxes that a failed test left open (a message box as
+        /// "No" would), so that its failure does not spread to the tests after it.
+        /// </summary>
+        public void CloseStrayForms()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Form stray = Ui(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Main && !f.IsDisposed && f.Visible && f.Modal));
+                if (stray == null)
+                    return;
+                Ui(() => stray.DialogResult = DialogResult.No);
+                Thread.Sleep(200);
+            }
         }
 
         /// <summary>
@@ -177,11 +201,12 @@ namespace FenroLia.Tests
         /// </summary>
         public string CloseMessageBox(string button = "OK")
         {
-            Form box = WaitForm(f => f.GetType().Name == "MessageBoxForm");
+            Func<Form, Button> buttonOf = f => f.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
+            Form box = WaitForm(f => f.GetType().Name == "MessageBoxForm" && buttonOf(f) != null);
             return Ui(() =>
             {
                 string text = box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
-                box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+                buttonOf(box).PerformClick();
                 return text;
             });
         }

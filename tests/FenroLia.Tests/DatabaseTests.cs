@@ -20,6 +20,7 @@ namespace FenroLia.Tests
         public DatabaseTests(AppFixture app)
         {
             this.app = app;
+            app.CloseStrayForms();
         }
 
         [Fact]

@@ -29,6 +29,7 @@ namespace FenroLia.Tests
         public DeviceTests(AppFixture app)
         {
             this.app = app;
+            app.CloseStrayForms();
         }
 
         [Fact]

@@ -16,6 +16,7 @@ namespace FenroLia.Tests
         public MainWindowTests(AppFixture app)
         {
             this.app = app;
+            app.CloseStrayForms();
         }
 
         private static ToolStripMenuItem Item(string menu, string text)

@@ -23,6 +23,7 @@ namespace FenroLia.Tests
         public SnmpKernelTests(AppFixture app)
         {
             this.app = app;
+            app.CloseStrayForms();
         }
 
         [Fact]

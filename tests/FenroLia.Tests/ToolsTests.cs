@@ -22,6 +22,7 @@ namespace FenroLia.Tests
         public ToolsTests(AppFixture app)
         {
             this.app = app;
+            app.CloseStrayForms();
         }
 
         [Fact]

@@ -27,6 +27,7 @@ namespace FenroLia.Tests
         public TrapTests(AppFixture app)
         {
             this.app = app;
+            app.CloseStrayForms();
         }
 
         [Fact]

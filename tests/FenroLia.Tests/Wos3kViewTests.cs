@@ -27,6 +27,7 @@ namespace FenroLia.Tests
         public Wos3kViewTests(AppFixture app)
         {
             this.app = app;
+            app.CloseStrayForms();
         }
 
         [Fact]
