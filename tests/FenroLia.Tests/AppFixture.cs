@@ -202,11 +202,15 @@ namespace FenroLia.Tests
         public string CloseMessageBox(string button = "OK")
         {
             Func<Form, Button> buttonOf = f => f.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
-            Form box = WaitForm(f => f.GetType().Name == "MessageBoxForm" && buttonOf(f) != null);
+            // A box without buttons yet is answered directly, as its button would answer.
+            Form box = WaitForm(f => f.GetType().Name == "MessageBoxForm" && (buttonOf(f) != null || !f.Controls.OfType<Button>().Any()));
             return Ui(() =>
             {
                 string text = box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
-                buttonOf(box).PerformClick();
+                if (buttonOf(box) != null)
+                    buttonOf(box).PerformClick();
+                else
+                    box.DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), button);
                 return text;
             });
         }
