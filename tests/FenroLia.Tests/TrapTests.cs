@@ -159,8 +159,6 @@ namespace FenroLia.Tests
                 try
                 {
                     Assert.True(AppFixture.WaitFor(() => dev.IsOnline));
-                    // Lets the online row, posted to the UI thread, land first.
-                    app.Ui(() => { });
                     body(dev);
                 }
                 finally
