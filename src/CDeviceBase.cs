@@ -315,18 +315,20 @@ namespace FenroLia
             UpdateNode();
             if (!IsRegister)
                 return;
-            // Logged on the calling thread, as the kernel logs traps: the UI thread never waits for
-            // the alarm records' lock that a trap holds while its row is shown.
-            lock (CAppKernel.ViewTrapLog)
+            DateTime now = DateTime.Now;
+            RunOnTree(delegate
             {
-                if (isonline)
-                    CAppKernel.ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.TestOnline, NetAddress,
-                        "Equipment online: " + FullPath, DateTime.Now);
-                else
-                    CAppKernel.ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.TestOffline, NetAddress,
-                        "Equipment offline: " + FullPath, DateTime.Now);
-            }
-            CAppKernel.PlayAlarmSound(isonline ? CAppKernel.AlarmSoundTypes.Online : CAppKernel.AlarmSoundTypes.Offline);
+                lock (CAppKernel.ViewTrapLog)
+                {
+                    if (isonline)
+                        CAppKernel.ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.TestOnline, NetAddress,
+                            "Equipment online: " + FullPath, now);
+                    else
+                        CAppKernel.ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.TestOffline, NetAddress,
+                            "Equipment offline: " + FullPath, now);
+                }
+                CAppKernel.PlayAlarmSound(isonline ? CAppKernel.AlarmSoundTypes.Online : CAppKernel.AlarmSoundTypes.Offline);
+            });
         }
 
         #endregion

@@ -159,6 +159,8 @@ namespace FenroLia.Tests
                 try
                 {
                     Assert.True(AppFixture.WaitFor(() => dev.IsOnline));
+                    // Lets the online row, posted to the UI thread, land first.
+                    app.Ui(() => { });
                     body(dev);
                 }
                 finally
