@@ -22,6 +22,9 @@ namespace FenroLia.Tests
     /// </summary>
     public class AppFixture : IDisposable
     {
+        // The tests run in the test host's own application domain (xunit.runner.json): none is
+        // unloaded at the end, which Mono can crash on. The test output is where this assembly is.
+        private static readonly string Output = Path.GetDirectoryName(typeof(AppFixture).Assembly.Location) + "/";
         public static readonly string RepoRoot = FindRepoRoot();
         public CViewAppMain Main { get; private set; }
 
@@ -56,7 +59,7 @@ namespace FenroLia.Tests
             }
             // Under Mono the program's folder (Application.StartupPath) is the test host's, not
             // the test output's: the files the program reads beside its exe are copied there.
-            string output = AppDomain.CurrentDomain.BaseDirectory;
+            string output = Output;
             foreach (string file in Directory.GetFiles(output, "*", SearchOption.AllDirectories))
             {
                 string relative = file.Substring(output.Length).TrimStart('/');
@@ -167,13 +170,18 @@ namespace FenroLia.Tests
             return (T)WaitForm(f => f is T);
         }
 
-        private Form WaitForm(Func<Form, bool> match)
+        private Form WaitForm(Func<Form, bool> match, bool answerExitQuestion = true)
         {
             for (int i = 0; i < 300; i++)
             {
                 Form found = Ui(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Main && !f.IsDisposed && f.Visible && match(f)));
                 if (found != null)
                     return found;
+                // Under Xvfb, Mono now and then hands the main window a close request that no test
+                // made (seen in CI and here): its exit question is answered "No", as a user who did
+                // not ask to exit would answer it.
+                if (answerExitQuestion)
+                    Ui(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Text == "Confirme").ToArray()) f.DialogResult = DialogResult.No; });
                 Thread.Sleep(100);
             }
             throw new TimeoutException("No such form was shown; open: " + Ui(() => string.Join(" | ", Application.OpenForms.Cast<Form>()
@@ -203,7 +211,7 @@ namespace FenroLia.Tests
         {
             Func<Form, Button> buttonOf = f => f.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
             // A box without buttons yet is answered directly, as its button would answer.
-            Form box = WaitForm(f => f.GetType().Name == "MessageBoxForm" && (buttonOf(f) != null || !f.Controls.OfType<Button>().Any()));
+            Form box = WaitForm(f => f.GetType().Name == "MessageBoxForm" && (buttonOf(f) != null || !f.Controls.OfType<Button>().Any()), button == "OK");
             return Ui(() =>
             {
                 string text = box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
@@ -273,7 +281,7 @@ namespace FenroLia.Tests
 
         private static string FindRepoRoot()
         {
-            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            DirectoryInfo dir = new DirectoryInfo(Output);
             while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "stubs")))
                 dir = dir.Parent;
             return dir == null ? null : dir.FullName;

@@ -16,7 +16,7 @@ namespace FenroLia.Tests
     /// registered, online device shows it.
     /// </summary>
     [Collection("App")]
-    public class Wos3kViewTests
+    public class Wos3kViewTests : IDisposable
     {
         private const string Addr = "127.0.0.2";
         private const string Oid = ".1.3.6.1.4.1.2000.1.3000.1.";
@@ -28,6 +28,14 @@ namespace FenroLia.Tests
         {
             this.app = app;
             app.CloseStrayForms();
+        }
+
+        /// <summary>
+        /// Clears the device area after each test: the view's polling threads stop with it.
+        /// </summary>
+        public void Dispose()
+        {
+            app.Ui(() => CAppKernel.ViewDevGroups.AddDeviceViewObject(null));
         }
 
         [Fact]
