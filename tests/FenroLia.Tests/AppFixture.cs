@@ -181,7 +181,7 @@ namespace FenroLia.Tests
                 // made (seen in CI and here): its exit question is answered "No", as a user who did
                 // not ask to exit would answer it.
                 if (answerExitQuestion)
-                    Ui(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Text == "Confirme").ToArray()) f.DialogResult = DialogResult.No; });
+                    AnswerNo(f => f.GetType().Name == "MessageBoxForm" && f.Text == "Confirme");
                 Thread.Sleep(100);
             }
             throw new TimeoutException("No such form was shown; open: " + Ui(() => string.Join(" | ", Application.OpenForms.Cast<Form>()
@@ -194,14 +194,23 @@ namespace FenroLia.Tests
         /// </summary>
         public void CloseStrayForms()
         {
-            for (int i = 0; i < 20; i++)
-            {
-                Form stray = Ui(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Main && !f.IsDisposed && f.Visible && f.Modal));
-                if (stray == null)
-                    return;
-                Ui(() => stray.DialogResult = DialogResult.No);
+            for (int i = 0; i < 20 && AnswerNo(f => f.Modal); i++)
                 Thread.Sleep(200);
-            }
+        }
+
+        /// <summary>
+        /// Answers "No" to every open, visible form (other than the main window) that matches;
+        /// tells whether there was one.
+        /// </summary>
+        private bool AnswerNo(Func<Form, bool> stray)
+        {
+            return Ui(() =>
+            {
+                Form[] forms = Application.OpenForms.Cast<Form>().Where(f => f != Main && !f.IsDisposed && f.Visible && stray(f)).ToArray();
+                foreach (Form f in forms)
+                    f.DialogResult = DialogResult.No;
+                return forms.Length > 0;
+            });
         }
 
         /// <summary>
@@ -215,8 +224,9 @@ namespace FenroLia.Tests
             return Ui(() =>
             {
                 string text = box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
-                if (buttonOf(box) != null)
-                    buttonOf(box).PerformClick();
+                Button answer = buttonOf(box);
+                if (answer != null)
+                    answer.PerformClick();
                 else
                     box.DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), button);
                 return text;

@@ -250,7 +250,6 @@ namespace FenroLia.Tests
                 d.HFCType = HFCTypes.Wos3000;
                 if (!d.IsRegister)
                     d.Register();
-                CAppKernel.ViewDevGroups.AddDeviceViewObject(null);
                 return d;
             });
             Assert.True(AppFixture.WaitFor(() => dev.IsOnline, Poll));
