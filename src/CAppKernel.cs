@@ -796,7 +796,7 @@ namespace FenroLia
             v2outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.18.0"));
             v2outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.19.0"));
 
-            if (ipaddr == IPAddress.Broadcast)
+            if (ipaddr.Equals(IPAddress.Broadcast))
                 ViewOperLog.InsertOperLog(CDatabaseEngine.OperLogTypes.BroadcastSearch, "Broadcast Address Search Responder-II");
             AyncSendSnmpPdu(v2outpdu);
         }
@@ -838,7 +838,8 @@ namespace FenroLia
                     else
                         dev.MD = pdu.GetVariable(2).ToString();
                     dev.SN = pdu.GetVariable(3).ToString();
-                    dev.DEVICEID = pdu.GetVariable(5).ToString();
+                    if (pdu.VariableBindings.Count != 4)
+                        dev.DEVICEID = pdu.GetVariable(5).ToString();
                     dev.HFCType = devType;
                     dev.SetOnline(true);
                     dev.ShowNode();
@@ -858,7 +859,8 @@ namespace FenroLia
                         else
                                 bdev.MD = pdu.GetVariable(2).ToString();
                         
-                        bdev.DEVICEID = pdu.GetVariable(5).ToString();
+                        if (pdu.VariableBindings.Count != 4)
+                            bdev.DEVICEID = pdu.GetVariable(5).ToString();
                         bdev.SN = pdu.GetVariable(3).ToString();
                         bdev.HFCType = devType;
                         bdev.SetOnline(true);
@@ -1153,8 +1155,8 @@ namespace FenroLia
                 try
                 {
                     HFCTypes devType;
-                    // A reply with four varbinds is classified by the first OID alone. Otherwise
-                    // model, id and the sixth varbind are passed as well.
+                    // A reply with four varbinds is classified by the first OID alone and carries no
+                    // device ID. Otherwise model, id and the sixth varbind are passed as well.
                     if (pdu.VariableBindings.Count == 4)
                         devType = CDeviceBase.GetHFCTypeByOid(pdu.GetVariable(0).ToString(), null, null, null);
                     else
@@ -1172,7 +1174,8 @@ namespace FenroLia
                         else
                             locDev.MD = pdu.GetVariable(2).ToString();
                         locDev.SN = pdu.GetVariable(3).ToString();
-                        locDev.DEVICEID = pdu.GetVariable(5).ToString();
+                        if (pdu.VariableBindings.Count != 4)
+                            locDev.DEVICEID = pdu.GetVariable(5).ToString();
                         locDev.HFCType = devType;
                         locDev.SetOnline(true);
                     }

@@ -277,8 +277,8 @@ namespace FenroLia
         /// <param name="e">事件参数</param>
 		private void subMenuAboutBoxApp_Click(object sender, EventArgs e)
 		{
-			CFormAboutApp aboutbox = new CFormAboutApp();
-			aboutbox.ShowDialog(CAppKernel.ViewAppMain);
+			using (CFormAboutApp aboutbox = new CFormAboutApp())
+				aboutbox.ShowDialog(CAppKernel.ViewAppMain);
 		}
 
 		/// <summary>

@@ -98,17 +98,18 @@ namespace FenroLia
                         ", Content=" + row.OperLogContent +
                         ", OperationTime=" + row.OperLogTime);
                 }
+                sw.Flush();
+                CAppKernel.DatabaseEngine.OperLogTableDelAllRows();
             }
             catch (Exception ex)
             {
-                Console.Write(ex.Source);
+                Console.WriteLine(ex);
+                return;
             }
             finally
             {
                 if (sw != null)
                     sw.Close();
-
-                CAppKernel.DatabaseEngine.OperLogTableDelAllRows();
             }
 
             InsertOperLog(OperLogTypes.BackupOperLog, "Backup system operation records");

@@ -212,10 +212,15 @@ namespace FenroLia
                         ", Content=" + row.TrapLogContent +
                         ", TrapTime=" + row.TrapLogTime);
                 }
+                // The table is cleared only once the rows are written out; a failed archive keeps
+                // them and logs no backup.
+                sw.Flush();
+                CAppKernel.DatabaseEngine.TrapLogTableDelAllRows();
             }
             catch (Exception ex)
             {
-                Console.Write(ex.Source);
+                Console.WriteLine(ex);
+                return;
             }
             finally
             {
@@ -225,10 +230,6 @@ namespace FenroLia
                     sw.Close();
                 }
                 if (fs != null) fs.Close();
-
-                // The table is cleared in the finally block, so rows are deleted even when the
-                // directory, file or write step threw.
-                CAppKernel.DatabaseEngine.TrapLogTableDelAllRows();
             }
 
             // This entry is written after the clear, so it stays in the operation log table rather

@@ -160,8 +160,8 @@ namespace FenroLia
 					wosReReceiverAGCMAX = int.Parse(snmpRsp.GetVariable(38).ToString());
 					wosReReceiverAGCMIN = int.Parse(snmpRsp.GetVariable(39).ToString());
 					wosReReceiverChannel = int.Parse(snmpRsp.GetVariable(32).ToString());
-					wosReReceiverChannelMAX = int.Parse(snmpRsp.GetVariable(33).ToString());
-					wosReReceiverChannelMIN = int.Parse(snmpRsp.GetVariable(34).ToString());
+					wosReReceiverChannelMAX = int.Parse(snmpRsp.GetVariable(34).ToString());
+					wosReReceiverChannelMIN = int.Parse(snmpRsp.GetVariable(33).ToString());
 					wosReReceiverCPUTep = int.Parse(snmpRsp.GetVariable(35).ToString());
 					wosReReceiverTotalTime = int.Parse(snmpRsp.GetVariable(36).ToString());
 					wosReReceiverVersion = int.Parse(snmpRsp.GetVariable(37).ToString());

@@ -140,20 +140,20 @@ namespace FenroLia
         {
             if (tmpvb == null)
                 return string.Empty;
-            // Accepts Counter as well as INTEGER; counters are parsed from their text form, so a
-            // counter above int.MaxValue makes int.Parse throw.
+            // Accepts Counter as well as INTEGER; counters are parsed from their text form as a
+            // long, since an unsigned counter can pass int.MaxValue.
             if (tmpvb.Variable.GetType() != TypeInteger && tmpvb.Variable.GetType() != TypeCounter)
                 return string.Empty;
 
             string strTmp;
-            int ivalue;
+            long ivalue;
             if (tmpvb.Variable.GetType() == TypeInteger)
             {
                 ivalue = (int)tmpvb.Variable.ToValue();
             }
             else
             {
-                ivalue = int.Parse(tmpvb.Variable.ToString());
+                ivalue = long.Parse(tmpvb.Variable.ToString());
             }
 
             if (_VarInfo.IsFormatEnable)

@@ -99,9 +99,7 @@ namespace FenroLia.Tests
             {
                 CAppKernel.ViewTrapLog.InsertTrapLog(TrapLogTypes.GenericTrap, "127.0.0.9", "archived alarm", DateTime.Now);
                 CAppKernel.ViewOperLog.InsertOperLog(OperLogTypes.ModifyDevice, "archived operation");
-                typeof(CViewAppMain).GetField("lastday", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
-                typeof(CViewAppMain).GetMethod("timerMainwork_Tick", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(app.Main, new object[] { null, EventArgs.Empty });
+                DayChange();
 
                 Assert.Empty(CAppKernel.DatabaseEngine.TrapLogTableGetAllRows());
                 // Only the two backup rows, written after the clear, are left in the operation table.
@@ -110,6 +108,39 @@ namespace FenroLia.Tests
             });
             Assert.Contains("Content=archived alarm", Archive("traplogs"));
             Assert.Contains("Content=archived operation", Archive("operlogs"));
+
+            // Where the archive folders can't be made (files stand in their place), both tables
+            // keep their rows and no backup is logged.
+            string[] folders = { Path.Combine(Application.StartupPath, "traplogs"), Path.Combine(Application.StartupPath, "operlogs") };
+            foreach (string folder in folders)
+            {
+                Directory.Delete(folder, true);
+                File.WriteAllText(folder, "");
+            }
+            try
+            {
+                app.Ui(() =>
+                {
+                    CAppKernel.ViewTrapLog.InsertTrapLog(TrapLogTypes.GenericTrap, "127.0.0.9", "kept alarm", DateTime.Now);
+                    CAppKernel.ViewOperLog.InsertOperLog(OperLogTypes.ModifyDevice, "kept operation");
+                    DayChange();
+                    Assert.Contains(CAppKernel.DatabaseEngine.TrapLogTableGetAllRows(), r => r.TrapLogContent == "kept alarm");
+                    Assert.Equal(new[] { OperLogTypes.BackupOperLog, OperLogTypes.BackupTrapLog, OperLogTypes.ModifyDevice },
+                        CAppKernel.DatabaseEngine.OperLogTableGetAllRows().Select(r => r.OperLogType).ToArray());
+                });
+            }
+            finally
+            {
+                foreach (string folder in folders)
+                    File.Delete(folder);
+            }
+        }
+
+        private void DayChange()
+        {
+            typeof(CViewAppMain).GetField("lastday", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+            typeof(CViewAppMain).GetMethod("timerMainwork_Tick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(app.Main, new object[] { null, EventArgs.Empty });
         }
 
         private static string Archive(string folder)

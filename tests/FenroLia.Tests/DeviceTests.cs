@@ -2,8 +2,12 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using adventnet.snmp.snmp2;
 using Xunit;
 
 namespace FenroLia.Tests
@@ -157,6 +161,78 @@ namespace FenroLia.Tests
             {
                 Forget("127.0.0.3");
                 oaStandIn.Dispose();
+            }
+        }
+
+        [Fact]
+        public void FourBindingReplyIsListedAndPolledBackOnline()
+        {
+            Forget("127.0.0.4");
+            using (FourBindingAgent agent = new FourBindingAgent("127.0.0.4"))
+            try
+            {
+                Search("127.0.0.4", "127.0.0.4");
+                Assert.True(AppFixture.WaitFor(() => Unregistered("127.0.0.4"), 30000));
+                CDeviceBase dev = CAppKernel.GetDevice("127.0.0.4");
+                Assert.Equal(new object[] { HFCTypes.OpticalAmplifier, "OA-0004", "SN400004", "" }, new object[] { dev.HFCType, dev.ID, dev.SN, dev.DEVICEID });
+
+                app.Ui(() => dev.Register());
+                agent.Answering = false;
+                Assert.True(AppFixture.WaitFor(() => !dev.IsOnline, 30000));
+                agent.Answering = true;
+                Assert.True(AppFixture.WaitFor(() => dev.IsOnline, 30000));
+            }
+            finally
+            {
+                Forget("127.0.0.4");
+            }
+        }
+
+        /// <summary>
+        /// An agent that answers each GET with only the first four objects asked for (type OID,
+        /// ID, model, serial) of an optical amplifier, while Answering is set.
+        /// </summary>
+        private sealed class FourBindingAgent : IDisposable
+        {
+            private readonly UdpClient _Udp;
+            public volatile bool Answering = true;
+
+            public FourBindingAgent(string address)
+            {
+                _Udp = new UdpClient(new IPEndPoint(IPAddress.Parse(address), 161));
+                new Thread(Run) { IsBackground = true }.Start();
+            }
+
+            private void Run()
+            {
+                MethodInfo decode = typeof(SnmpPDU).GetMethod("Decode", BindingFlags.Static | BindingFlags.NonPublic);
+                MethodInfo encode = typeof(SnmpPDU).GetMethod("Encode", BindingFlags.Instance | BindingFlags.NonPublic);
+                try
+                {
+                    while (true)
+                    {
+                        IPEndPoint from = null;
+                        byte[] data = _Udp.Receive(ref from);
+                        if (!Answering)
+                            continue;
+                        SnmpPDU request = (SnmpPDU)decode.Invoke(null, new object[] { data });
+                        SnmpPDU reply = new SnmpPDU { Command = SnmpAPI.GET_RSP_MSG, Reqid = request.Reqid };
+                        SnmpVar[] values = { new SnmpOID(".1.3.6.1.4.1.17409.1.11"), new SnmpString("OA-0004"), new SnmpString("EDFA-1550-20"), new SnmpString("SN400004") };
+                        for (int i = 0; i < 4; i++)
+                            reply.VariableBindings.Add(new SnmpVarBind(request.VariableBindings[i].ObjectID, values[i]));
+                        byte[] bytes = (byte[])encode.Invoke(reply, new object[] { request.Community });
+                        _Udp.Send(bytes, bytes.Length, from);
+                    }
+                }
+                catch (Exception)
+                {
+                    // The socket was closed.
+                }
+            }
+
+            public void Dispose()
+            {
+                _Udp.Close();
             }
         }
 

@@ -102,6 +102,9 @@ namespace FenroLia.Tests
                     Assert.True(AppFixture.WaitFor(() => Text(view, page.Item3) == page.Item4, Poll), page.Item3);
                 }
                 Assert.Equal(new[] { Color.Yellow, Color.White }, new[] { "textBox2RpowerD", "textBox2RpowerA" }.Select(n => app.Ui(() => Box(view, n).BackColor)));
+                // The return receiver's channel limits: maximum from its HI column, minimum from LO.
+                CViewWos3K.RetReceiverVars ret = (CViewWos3K.RetReceiverVars)typeof(CViewWos3K).GetField("myRetReceiverVars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+                Assert.Equal(new[] { 84, 1 }, new[] { ret.wosReReceiverChannelMAX, ret.wosReReceiverChannelMIN });
                 Assert.Equal(new[] { "Cooling current", "Auto", "Manual" }, new[] { app.Ui(() => ((Label)typeof(CViewWos3K).GetField("labelTec", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view)).Text), Text(view, "textBox4Ctrl"), Text(view, "textBox5CurMod") });
                 // A click on a page's tab does not change the page.
                 app.Ui(() => Tabs(view).SelectedIndex = 0);
@@ -216,6 +219,9 @@ namespace FenroLia.Tests
                 app.End(started);
                 Assert.Equal("55", Get("1.1.14.13"));
             }
+            // A counter past the signed 32-bit range still shows its value.
+            VariableTagInfo channels = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kReReceiverChannelNo"));
+            Assert.Equal("3000000000", channels.ToFmtdIntWithoutUnit(new SnmpVarBind(channels.FullSnmpOid, new SnmpCounter(3000000000))));
         }
 
         [Fact]
