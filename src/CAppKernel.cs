@@ -342,11 +342,11 @@ namespace FenroLia
             _ViewDevRemark = new CViewDevRemark(StripContainer.ContentPanel);
             _ViewDevGroups = new CViewDevGroups(StripContainer.ContentPanel, Crownwood.DotNetMagic.Common.VisualStyle.IDE2005);
             _DockingMgr = new CDockingMgr(StripContainer.ContentPanel, ViewDevGroups, Crownwood.DotNetMagic.Common.VisualStyle.IDE2005);
-            DockingMgr.AddViewOperLog(ViewOperLog, MenuMain.subMenuView0002);
-            DockingMgr.AddViewTrapLog(ViewTrapLog, MenuMain.subMenuView0004);
-            DockingMgr.AddViewDevTree(ViewDevTree, MenuMain.subMenuView0001);
-            DockingMgr.AddViewCommPrpty(ViewCommPrpty, MenuMain.subMenuView0003);
-            DockingMgr.AddViewDevRemark(ViewDevRemark, MenuMain.subMenuView0005);
+            DockingMgr.AddViewOperLog(ViewOperLog, MenuMain.subMenuViewOperLog);
+            DockingMgr.AddViewTrapLog(ViewTrapLog, MenuMain.subMenuViewTrapLog);
+            DockingMgr.AddViewDevTree(ViewDevTree, MenuMain.subMenuViewDevTree);
+            DockingMgr.AddViewCommPrpty(ViewCommPrpty, MenuMain.subMenuViewCommPrpty);
+            DockingMgr.AddViewDevRemark(ViewDevRemark, MenuMain.subMenuViewDevRemark);
 
             // Layout is suspended while all stored devices add their tree nodes, then resumed
             // once.

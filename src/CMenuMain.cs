@@ -23,11 +23,11 @@ namespace FenroLia
 		/// These items are internal so that other code in the assembly can reach their Checked
 		/// state and Tag.
 		/// </summary>
-		internal ToolStripMenuItem subMenuView0001;
-		internal ToolStripMenuItem subMenuView0002;
-		internal ToolStripMenuItem subMenuView0003;
-        internal ToolStripMenuItem subMenuView0004;
-        internal ToolStripMenuItem subMenuView0005;
+		internal ToolStripMenuItem subMenuViewDevTree;
+		internal ToolStripMenuItem subMenuViewOperLog;
+		internal ToolStripMenuItem subMenuViewCommPrpty;
+        internal ToolStripMenuItem subMenuViewTrapLog;
+        internal ToolStripMenuItem subMenuViewDevRemark;
 		internal ToolStripMenuItem subMenuAlarmSound;
 		internal ToolStripMenuItem subMenuRTVarsEn;
 		/// <summary>
@@ -56,17 +56,17 @@ namespace FenroLia
             mainMenuHelp    = new ToolStripMenuItem("Help(&H)");
 
             //创建子菜单
-			subMenuView0001 = new ToolStripMenuItem("Equipment Tree View",
-                CAppKernel.ImgList16x16.Images[0], subMenuViewContentControl_Click);
-			subMenuView0002 = new ToolStripMenuItem("System Log View",
-                CAppKernel.ImgList16x16.Images[1], subMenuViewContentControl_Click);
-			subMenuView0003 = new ToolStripMenuItem("Public Attribute View",									
-				CAppKernel.ImgList16x16.Images[2], subMenuViewContentControl_Click);
-            // This item reuses image index 1, the same icon as the System Log View.
-            subMenuView0004 = new ToolStripMenuItem("Alarm Records View",
-                CAppKernel.ImgList16x16.Images[1], subMenuViewContentControl_Click);
-            subMenuView0005 = new ToolStripMenuItem("Equipment Description View",
-                CAppKernel.ImgList16x16.Images[3], subMenuViewContentControl_Click);
+			subMenuViewDevTree = new ToolStripMenuItem("Equipment Tree View",
+                CAppKernel.ImgList16x16.Images[(int)CAppKernel.AppImgList16x16Names.DockingDevTree], subMenuViewContentControl_Click);
+			subMenuViewOperLog = new ToolStripMenuItem("System Log View",
+                CAppKernel.ImgList16x16.Images[(int)CAppKernel.AppImgList16x16Names.DockingOperLog], subMenuViewContentControl_Click);
+			subMenuViewCommPrpty = new ToolStripMenuItem("Public Attribute View",									
+				CAppKernel.ImgList16x16.Images[(int)CAppKernel.AppImgList16x16Names.DockingCommPrpty], subMenuViewContentControl_Click);
+            // This item has the same icon as the System Log View.
+            subMenuViewTrapLog = new ToolStripMenuItem("Alarm Records View",
+                CAppKernel.ImgList16x16.Images[(int)CAppKernel.AppImgList16x16Names.DockingTrapLog], subMenuViewContentControl_Click);
+            subMenuViewDevRemark = new ToolStripMenuItem("Equipment Description View",
+                CAppKernel.ImgList16x16.Images[(int)CAppKernel.AppImgList16x16Names.DockingDevRemark], subMenuViewContentControl_Click);
 
             //为一级菜单增加子菜单			
 			Items.AddRange( new ToolStripItem[]{
@@ -109,11 +109,11 @@ namespace FenroLia
 
             //菜单项事件“视图菜单事件绑定”
 			mainMenuView.DropDownItems.AddRange(new ToolStripItem[]{
-                subMenuView0001, 
-			    subMenuView0002,
-			    subMenuView0003,
-                subMenuView0004,
-                subMenuView0005, new ToolStripSeparator(),
+                subMenuViewDevTree, 
+			    subMenuViewOperLog,
+			    subMenuViewCommPrpty,
+                subMenuViewTrapLog,
+                subMenuViewDevRemark, new ToolStripSeparator(),
                 new ToolStripMenuItem("Change background image", null, subMenuViewChangeGroundImage_Click),
                 new ToolStripMenuItem("Management rights", null, subMenuViewMangerAuth_Click), new ToolStripSeparator(),
 			    new ToolStripMenuItem("Show all docked view", null, subMenuViewShowAllContent_Click),

@@ -28,7 +28,7 @@ namespace FenroLia.Tests
         private static ToolStripMenuItem[] ViewItems()
         {
             CMenuMain m = CAppKernel.MenuMain;
-            return new[] { m.subMenuView0001, m.subMenuView0002, m.subMenuView0003, m.subMenuView0004, m.subMenuView0005 };
+            return new[] { m.subMenuViewDevTree, m.subMenuViewOperLog, m.subMenuViewCommPrpty, m.subMenuViewTrapLog, m.subMenuViewDevRemark };
         }
 
         private static Control[] Views()
