@@ -391,10 +391,10 @@ namespace FenroLia
 			public int wosReReceiverRFdBDHI;
 			public int wosReReceiverRFdBDLO;
 			public int wosReReceiverMGCD;
-			public int wosReReceiverAGCATTA;
-			public int wosReReceiverAGCATTB;
-			public int wosReReceiverAGCATTC;
-			public int wosReReceiverAGCATTD;
+			public int wosReReceiverAGCENA;
+			public int wosReReceiverAGCENB;
+			public int wosReReceiverAGCENC;
+			public int wosReReceiverAGCEND;
 			public int wosReReceiverTotalTime;
 			public int wosReReceiverAGCMAX;
 			public int wosReReceiverCPUTep;

@@ -100,7 +100,7 @@ namespace FenroLia
             }
             try
             {
-                CDialogInputString.CInputStringValue val1 = new CDialogInputString.CInputStringValue(myTransmitterVars.wosTransmitterChannle.ToString());
+                CDialogInputString.CInputStringValue val1 = new CDialogInputString.CInputStringValue(myTransmitterVars.wosTransmitterChannel.ToString());
                 // The caption and prompt take their wording from label54, so they follow that
                 // label's text.
                 using (CDialogInputString c = new CDialogInputString("Set" + label54.Text + " (Unit:single)", "In the box below, please enter a new" + label54.Text, val1))

@@ -728,11 +728,11 @@ namespace FenroLia
                             int intvalue;
                             intvalue = Convert.ToInt32(stringvalue1.InputString);
 
-                            // The upper limit depends on path A's AGC ATT reading. It is 20 when
+                            // The upper limit depends on path A's AGC switch. It is 20 when
                             // that reading is nonzero and 10 when it is zero, and the lower limit
-                            // is always 0. Example: with AGCATTA at 3, an input of 15 is sent.
-                            // With AGCATTA at 0, the same input is rejected.
-                            if (myRetReceiverVars.wosReReceiverAGCATTA != 0)
+                            // is always 0. Example: with AGCENA at 3, an input of 15 is sent.
+                            // With AGCENA at 0, the same input is rejected.
+                            if (myRetReceiverVars.wosReReceiverAGCENA != 0)
                             {
                                 if (intvalue > 20 || intvalue < 0)
                                 {
@@ -772,8 +772,8 @@ namespace FenroLia
                             int intvalue;
                             intvalue = Convert.ToInt32(stringvalue2.InputString);
 
-                            // Same rule as path A, using path B's AGC ATT reading.
-                            if (myRetReceiverVars.wosReReceiverAGCATTB != 0)
+                            // Same rule as path A, using path B's AGC switch.
+                            if (myRetReceiverVars.wosReReceiverAGCENB != 0)
                             {
                                 if (intvalue > 20 || intvalue < 0)
                                 {
@@ -813,8 +813,8 @@ namespace FenroLia
                             int intvalue;
                             intvalue = Convert.ToInt32(stringvalue3.InputString);
 
-                            // Same rule as path A, using path C's AGC ATT reading.
-                            if (myRetReceiverVars.wosReReceiverAGCATTC != 0)
+                            // Same rule as path A, using path C's AGC switch.
+                            if (myRetReceiverVars.wosReReceiverAGCENC != 0)
                             {
                                 if (intvalue > 20 || intvalue < 0)
                                 {
@@ -854,8 +854,8 @@ namespace FenroLia
                             int intvalue;
                             intvalue = Convert.ToInt32(stringvalue4.InputString);
 
-                            // Same rule as path A, using path D's AGC ATT reading.
-                            if (myRetReceiverVars.wosReReceiverAGCATTD != 0)
+                            // Same rule as path A, using path D's AGC switch.
+                            if (myRetReceiverVars.wosReReceiverAGCEND != 0)
                             {
                                 if (intvalue > 20 || intvalue < 0)
                                 {

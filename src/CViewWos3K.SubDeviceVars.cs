@@ -150,10 +150,10 @@ namespace FenroLia
 					wosReReceiverMGCB = int.Parse(snmpRsp.GetVariable(25).ToString());
 					wosReReceiverMGCC = int.Parse(snmpRsp.GetVariable(26).ToString());
 					wosReReceiverMGCD = int.Parse(snmpRsp.GetVariable(27).ToString());
-					wosReReceiverAGCATTA = int.Parse(snmpRsp.GetVariable(28).ToString());
-					wosReReceiverAGCATTB = int.Parse(snmpRsp.GetVariable(29).ToString());
-					wosReReceiverAGCATTC = int.Parse(snmpRsp.GetVariable(30).ToString());
-					wosReReceiverAGCATTD = int.Parse(snmpRsp.GetVariable(31).ToString());
+					wosReReceiverAGCENA = int.Parse(snmpRsp.GetVariable(28).ToString());
+					wosReReceiverAGCENB = int.Parse(snmpRsp.GetVariable(29).ToString());
+					wosReReceiverAGCENC = int.Parse(snmpRsp.GetVariable(30).ToString());
+					wosReReceiverAGCEND = int.Parse(snmpRsp.GetVariable(31).ToString());
 					// Assignments do not follow index order; each field names its index
 					// explicitly, so moving a line here changes nothing, but reordering the array
 					// changes which value lands in which field.
@@ -290,7 +290,7 @@ namespace FenroLia
 			public int wosTransmitterTemp,wosTransmitterTempHI,wosTransmitterTempLO;
 			public int wosTransmitterHeating,wosTransmitterHeatingHI,wosTransmitterHeatingLO;
 			public int wosTransmitterRflevel,wosTransmitterRflevelHI,wosTransmitterRflevelLO;
-			public int wosTransmitterChannle;
+			public int wosTransmitterChannel;
 			public int wosTransmitterTotalTime;
 			public int wosTransmitterVersion;
 			public int wosTransmitterCurRfMode;
@@ -387,7 +387,7 @@ namespace FenroLia
 					}
 					if(snmpRsp.GetVariable(5).ToValue()!=null)
 					{
-						wosTransmitterChannle = int.Parse(snmpRsp.GetVariable(5).ToString());
+						wosTransmitterChannel = int.Parse(snmpRsp.GetVariable(5).ToString());
 					}
 					if(snmpRsp.GetVariable(6).ToValue()!=null)
 					{

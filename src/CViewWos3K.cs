@@ -289,10 +289,10 @@ namespace FenroLia
             textBox2CPUTep.Text = ((float)(myRetReceiverVars.wosReReceiverCPUTep / 10.0)).ToString("F1") + "℃";
             textBox2Total.Text = ((float)(myRetReceiverVars.wosReReceiverTotalTime / 2.0)).ToString("F1") + "Hours";
             textBox2Channel.Text = myRetReceiverVars.wosReReceiverChannel.ToString();
-            // A zero AGC attenuation flag shows "Open" and any other value shows "Close". The
+            // A zero AGC switch shows "Open" and any other value shows "Close". The
             // laser control further down uses the opposite mapping (zero shows "Close"), so the
             // two cannot share one helper unchanged.
-            if (myRetReceiverVars.wosReReceiverAGCATTA == 0)
+            if (myRetReceiverVars.wosReReceiverAGCENA == 0)
             {
                 textBox2AGCA.Text = "Open";
             }
@@ -300,7 +300,7 @@ namespace FenroLia
             {
                 textBox2AGCA.Text = "Close";
             }
-            if (myRetReceiverVars.wosReReceiverAGCATTB == 0)
+            if (myRetReceiverVars.wosReReceiverAGCENB == 0)
             {
                 textBox2AGCB.Text = "Open";
             }
@@ -308,7 +308,7 @@ namespace FenroLia
             {
                 textBox2AGCB.Text = "Close"; 
             }
-            if (myRetReceiverVars.wosReReceiverAGCATTC == 0)
+            if (myRetReceiverVars.wosReReceiverAGCENC == 0)
             {
                 textBox2AGCC.Text = "Open";
             }
@@ -316,7 +316,7 @@ namespace FenroLia
             {
                 textBox2AGCC.Text = "Close";
             }
-            if (myRetReceiverVars.wosReReceiverAGCATTD == 0)
+            if (myRetReceiverVars.wosReReceiverAGCEND == 0)
             {
                 textBox2AGCD.Text = "Open";
             }
@@ -486,7 +486,7 @@ namespace FenroLia
                 textBox3Tec.Text = ((float)(myTransmitterVars.wosTransmitterHeating / 100.0)).ToString("F2") + "A";
             }
             textBox3Rflevel.Text = ((float)(myTransmitterVars.wosTransmitterRflevel / 10.0)).ToString("F1") + "dBuV";
-            textBox3Channel.Text = myTransmitterVars.wosTransmitterChannle.ToString();
+            textBox3Channel.Text = myTransmitterVars.wosTransmitterChannel.ToString();
             textBox3CPUTep.Text = ((float)(myTransmitterVars.wosTransmitterCPUTep / 10.0)).ToString("F1") + "℃";
             textBox3Version.Text = ((float)(myTransmitterVars.wosTransmitterVersion / 100.0)).ToString("F1");
             textBox3TotalTime.Text = ((float)(myTransmitterVars.wosTransmitterTotalTime / 2.0)).ToString("F1") + "Hours";
