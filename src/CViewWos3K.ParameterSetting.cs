@@ -34,25 +34,25 @@ namespace FenroLia
             try
             {
                 // The dialog opens with the last value read from the device. The result comes back
-                // through val1, not through the dialog's return value.
-                CDialogInputString.CInputStringValue val1 = new CDialogInputString.CInputStringValue(myReceiverVars.wosReceiverEQ.ToString());
-                using (CDialogInputString c = new CDialogInputString("Set EQ (Unit:dB)", "In the box below, please enter a new EQ:", val1))
+                // through inputValue, not through the dialog's return value.
+                CDialogInputString.CInputStringValue inputValue = new CDialogInputString.CInputStringValue(myReceiverVars.wosReceiverEQ.ToString());
+                using (CDialogInputString dlg = new CDialogInputString("Set EQ (Unit:dB)", "In the box below, please enter a new EQ:", inputValue))
                 {
-                    c.ShowDialog(CAppKernel.ViewAppMain);
+                    dlg.ShowDialog(CAppKernel.ViewAppMain);
                 }
                 // Nothing is sent unless the dialog marks the entered value valid.
-                if (!val1.IsValid)
+                if (!inputValue.IsValid)
                     return;
                 // Text that is not an integer, or does not fit in Int32, throws here. The catch
                 // below shows that message to the user.
-                int delay = Convert.ToInt32(val1.InputString);
+                int eq = Convert.ToInt32(inputValue.InputString);
                 // Only 0 to 5 inclusive is accepted. For example, 5 is sent, while 6 or -1 ends in
                 // the "EQ in excess of permitted" message.
-                if ((delay > 5) || (delay < 0))
+                if ((eq > 5) || (eq < 0))
                     throw new Exception("EQ in excess of permitted！");
                 SnmpVarBind[] varr = new SnmpVarBind[1];
                 // Entry 9 of the receiver tag table supplies the OID that is written for EQ.
-                varr[0] = new SnmpVarBind(myReceiverVars.vartaginfos[9].FullSnmpOid, new SnmpInt(delay));
+                varr[0] = new SnmpVarBind(myReceiverVars.vartaginfos[9].FullSnmpOid, new SnmpInt(eq));
                 // The set goes to the device's own address using its read-write community.
                 SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
             }
@@ -100,19 +100,19 @@ namespace FenroLia
             }
             try
             {
-                CDialogInputString.CInputStringValue val1 = new CDialogInputString.CInputStringValue(myTransmitterVars.wosTransmitterChannel.ToString());
+                CDialogInputString.CInputStringValue inputValue = new CDialogInputString.CInputStringValue(myTransmitterVars.wosTransmitterChannel.ToString());
                 // The caption and prompt take their wording from label54, so they follow that
                 // label's text.
-                using (CDialogInputString c = new CDialogInputString("Set" + label54.Text + " (Unit:single)", "In the box below, please enter a new" + label54.Text, val1))
+                using (CDialogInputString dlg = new CDialogInputString("Set" + label54.Text + " (Unit:single)", "In the box below, please enter a new" + label54.Text, inputValue))
                 {
-                    c.ShowDialog(CAppKernel.ViewAppMain);
+                    dlg.ShowDialog(CAppKernel.ViewAppMain);
                 }
-                if (!val1.IsValid)
+                if (!inputValue.IsValid)
                     return;
-                int delay = Convert.ToInt32(val1.InputString);
+                int channel = Convert.ToInt32(inputValue.InputString);
                 SnmpVarBind[] varr = new SnmpVarBind[1];
                 // Entry 5 of the transmitter tag table supplies the OID for the channel.
-                varr[0] = new SnmpVarBind(myTransmitterVars.vartaginfos[5].FullSnmpOid, new SnmpInt(delay));
+                varr[0] = new SnmpVarBind(myTransmitterVars.vartaginfos[5].FullSnmpOid, new SnmpInt(channel));
                 SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
             }
             catch (Exception exception)
@@ -170,8 +170,8 @@ namespace FenroLia
         /// </summary>
         private void textBox6_DoubleClick(object sender, EventArgs e)
         {
-            VariableTagInfo info1 = null;
-            VariableTagInfo info2 = null;
+            VariableTagInfo hiVarTagInfo = null;
+            VariableTagInfo loVarTagInfo = null;
             CDeviceBase cdevbase = DeviceBaseRef;
             if (cdevbase == null)
                 return;
@@ -183,44 +183,44 @@ namespace FenroLia
             // Only an exact TextBox is handled. A subclass of TextBox is ignored.
             if (sender.GetType() != typeof(TextBox))
                 return;
-            TextBox lbl1 = sender as TextBox;
+            TextBox textBox = sender as TextBox;
             // The box's Tag must hold a VariableTagInfo. Its MIB label selects which threshold
             // pair is opened.
-            VariableTagInfo tag = (VariableTagInfo)lbl1.Tag;
+            VariableTagInfo tag = (VariableTagInfo)textBox.Tag;
             switch (tag.VarInfo.ParamMibLabel)
             {
                 case "wos3kPower3kModuleMasterN5V":
                     // Each case loads the HI and LO parameters named after the reading and shows
                     // them as integers.
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterN5VHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterN5VLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterN5VHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterN5VLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
                     // Here the dialog is given 13 rather than CurSlotNum. In textBox3_DoubleClick
                     // the same supply labels get 12.
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, 13, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, 13, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kPower3kModuleMasterP5V":
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterP5VHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterP5VLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, 13, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterP5VHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterP5VLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, 13, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kPowerModuleMasterP24V":
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPowerModuleMasterP24VHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPowerModuleMasterP24VLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, 13, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPowerModuleMasterP24VHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPowerModuleMasterP24VLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, 13, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
             }
@@ -232,8 +232,8 @@ namespace FenroLia
         /// </summary>
         private void textBox3_DoubleClick(object sender, EventArgs e)
         {
-            VariableTagInfo info1 = null;
-            VariableTagInfo info2 = null;
+            VariableTagInfo hiVarTagInfo = null;
+            VariableTagInfo loVarTagInfo = null;
             CDeviceBase cdevbase = DeviceBaseRef;
             if (cdevbase == null)
                 return;
@@ -246,93 +246,93 @@ namespace FenroLia
             // in its Tag is handled.
             if (sender.GetType() != typeof(TextBox))
                 return;
-            TextBox lbl1 = sender as TextBox;
-            VariableTagInfo tag = (VariableTagInfo)lbl1.Tag;
+            TextBox textBox = sender as TextBox;
+            VariableTagInfo tag = (VariableTagInfo)textBox.Tag;
             switch (tag.VarInfo.ParamMibLabel)
             {
                 case "wos3kTransmitterOutPower":
                     // The HI/LO names do not always match the reading's own label. For example,
                     // wos3kTransmitterOutPower uses the Outpower pair, and Temp uses LaserTemp.
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterOutpowerHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterOutpowerLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterOutpowerHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterOutpowerLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
                     // Transmitter thresholds use the slot currently shown in the view.
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kTransmitterTemp":
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterLaserTempHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterLaserTempLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterLaserTempHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterLaserTempLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kTransmitterBias":
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterBiasHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterBiasLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterBiasHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterBiasLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kTransmitterHeating":
                     // The heating reading is paired with the Tec thresholds.
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterTecHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterTecLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterTecHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterTecLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kTransmitterRflevel":
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterRflevelHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterRflevelLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterRflevelHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kTransmitterRflevelLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, this.CurSlotNum, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kPower3kModuleMasterN5V":
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterN5VHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterN5VLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterN5VHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterN5VLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
                     // The supply readings get the fixed value 12 here, not CurSlotNum.
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, 12, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, 12, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kPower3kModuleMasterP5V":
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterP5VHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterP5VLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, 12, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterP5VHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPower3kModuleMasterP5VLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, 12, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
                 case "wos3kPowerModuleMasterP24V":
-                    info1 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPowerModuleMasterP24VHI"));
-                    info1.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    info2 = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPowerModuleMasterP24VLO"));
-                    info2.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
-                    using (CDialogWos3kAlarm a = new CDialogWos3kAlarm(cdevbase, 12, tag, info1, info2, tag.VarInfo.ParamDispText, true))
+                    hiVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPowerModuleMasterP24VHI"));
+                    hiVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    loVarTagInfo = new VariableTagInfo(CAppKernel.GetParamInfo("wos3kPowerModuleMasterP24VLO"));
+                    loVarTagInfo.ToValueMode = VariableTagInfo.ToValueModes.FmtInteger;
+                    using (CDialogWos3kAlarm dlg = new CDialogWos3kAlarm(cdevbase, 12, tag, hiVarTagInfo, loVarTagInfo, tag.VarInfo.ParamDispText, true))
                     {
-                        a.ShowDialog(CAppKernel.ViewAppMain);
+                        dlg.ShowDialog(CAppKernel.ViewAppMain);
                     }
                     break;
             }
@@ -361,8 +361,7 @@ namespace FenroLia
                 return;
             }
 
-            CheckBox box = new CheckBox();
-            box = sender as CheckBox;
+            CheckBox box = sender as CheckBox;
             // The sender must be a CheckBox. A name not listed below sends nothing.
             switch (box.Name)
             {
@@ -370,66 +369,58 @@ namespace FenroLia
                     // The mapping is inverted: checked sends 0 and unchecked sends 1.
                     if (box.Checked == true)
                     {
-                        int val = 0;
                         SnmpVarBind[] varr = new SnmpVarBind[1];
                         // AGC1 to AGC4 map to entries 28 to 31 of the return-receiver tag table.
-                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[28].FullSnmpOid, new SnmpInt(val));
+                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[28].FullSnmpOid, new SnmpInt(0));
                         // No catch surrounds these sets, so a failure here leaves the handler.
                         SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
                     }
                     else
                     {
-                        int val = 1;
                         SnmpVarBind[] varr = new SnmpVarBind[1];
-                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[28].FullSnmpOid, new SnmpInt(val));
+                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[28].FullSnmpOid, new SnmpInt(1));
                         SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
                     }
                     break;
                 case "checkBoxAGC2":
                     if (box.Checked == true)
                     {
-                        int val = 0;
                         SnmpVarBind[] varr = new SnmpVarBind[1];
-                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[29].FullSnmpOid, new SnmpInt(val));
+                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[29].FullSnmpOid, new SnmpInt(0));
                         SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
                     }
                     else
                     {
-                        int val = 1;
                         SnmpVarBind[] varr = new SnmpVarBind[1];
-                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[29].FullSnmpOid, new SnmpInt(val));
+                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[29].FullSnmpOid, new SnmpInt(1));
                         SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
                     }
                     break;
                 case "checkBoxAGC3":
                     if (box.Checked == true)
                     {
-                        int val = 0;
                         SnmpVarBind[] varr = new SnmpVarBind[1];
-                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[30].FullSnmpOid, new SnmpInt(val));
+                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[30].FullSnmpOid, new SnmpInt(0));
                         SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
                     }
                     else
                     {
-                        int val = 1;
                         SnmpVarBind[] varr = new SnmpVarBind[1];
-                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[30].FullSnmpOid, new SnmpInt(val));
+                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[30].FullSnmpOid, new SnmpInt(1));
                         SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
                     }
                     break;
                 case "checkBoxAGC4":
                     if (box.Checked == true)
                     {
-                        int val = 0;
                         SnmpVarBind[] varr = new SnmpVarBind[1];
-                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[31].FullSnmpOid, new SnmpInt(val));
+                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[31].FullSnmpOid, new SnmpInt(0));
                         SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
                     }
                     else
                     {
-                        int val = 1;
                         SnmpVarBind[] varr = new SnmpVarBind[1];
-                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[31].FullSnmpOid, new SnmpInt(val));
+                        varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[31].FullSnmpOid, new SnmpInt(1));
                         SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
                     }
                     break;
@@ -457,18 +448,18 @@ namespace FenroLia
             }
             try
             {
-                CDialogInputString.CInputStringValue val1 = new CDialogInputString.CInputStringValue(myRetReceiverVars.wosReReceiverChannel.ToString());
+                CDialogInputString.CInputStringValue inputValue = new CDialogInputString.CInputStringValue(myRetReceiverVars.wosReReceiverChannel.ToString());
                 // The caption and prompt take their wording from label30.
-                using (CDialogInputString c = new CDialogInputString("Set" + label30.Text + " (Unit:single)", "In the box below, please enter a new" + label30.Text, val1))
+                using (CDialogInputString dlg = new CDialogInputString("Set" + label30.Text + " (Unit:single)", "In the box below, please enter a new" + label30.Text, inputValue))
                 {
-                    c.ShowDialog(CAppKernel.ViewAppMain);
+                    dlg.ShowDialog(CAppKernel.ViewAppMain);
                 }
-                if (!val1.IsValid)
+                if (!inputValue.IsValid)
                     return;
-                int delay = Convert.ToInt32(val1.InputString);
+                int channel = Convert.ToInt32(inputValue.InputString);
                 SnmpVarBind[] varr = new SnmpVarBind[1];
                 // Entry 32 of the return-receiver tag table supplies the OID for the channel.
-                varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[32].FullSnmpOid, new SnmpInt(delay));
+                varr[0] = new SnmpVarBind(myRetReceiverVars.vartaginfos[32].FullSnmpOid, new SnmpInt(channel));
                 SetAgentVariables(varr, IPAddress.Parse(cdevbase.NetAddress), cdevbase.RWCommunity);
             }
             catch (Exception exception)
