@@ -100,28 +100,28 @@ namespace FenroLia
                     if (myTableInfo.RowNum > 0)
                     {
                         //Catch Error .
-                        int[] cmp1 = myTableInfo.TableCells[0].ObjectID.ToIntArray();
+                        int[] firstCellOid = myTableInfo.TableCells[0].ObjectID.ToIntArray();
                         // If the first returned cell's OID ends in 0, every row of this table is
                         // ignored for this pass. No slot gets a type or a count from it.
-                        if (cmp1[cmp1.Length - 1] != 0)
+                        if (firstCellOid[firstCellOid.Length - 1] != 0)
                         {
                             for (int row = 0; row < myTableInfo.RowNum; row++)
                             {
-                                int irow = (int)myTableInfo.TableCells[row].Variable.ToValue();
+                                int slot = (int)myTableInfo.TableCells[row].Variable.ToValue();
                                 // Only slot values 1 to 10 are used. Zero, negative or larger
-                                // values are skipped, which keeps irow - 1 inside the 10-element
+                                // values are skipped, which keeps slot - 1 inside the 10-element
                                 // arrays.
-                                if ((irow > 0) && (irow < 11))
+                                if ((slot > 0) && (slot < 11))
                                 {
                                     // Tables are read in a fixed order, and a later table
                                     // overwrites an earlier one's claim on the same slot. If
                                     // several tables list one slot, Transmitter, read last, wins
                                     // the type; the count still grows once for each differing
                                     // report.
-                                    subtplist[irow - 1] = SubDeviceTypes.Receiver;
-                                    if (this[irow] != SubDeviceTypes.Receiver)
+                                    subtplist[slot - 1] = SubDeviceTypes.Receiver;
+                                    if (this[slot] != SubDeviceTypes.Receiver)
                                     {
-                                        subtpcountlist[irow - 1]++;
+                                        subtpcountlist[slot - 1]++;
                                     }
                                 }
                             }
@@ -143,18 +143,18 @@ namespace FenroLia
                     if (myTableInfo.RowNum > 0)
                     {
                         //Catch Error.
-                        int[] cmp1 = myTableInfo.TableCells[0].ObjectID.ToIntArray();
-                        if (cmp1[cmp1.Length - 1] != 0)
+                        int[] firstCellOid = myTableInfo.TableCells[0].ObjectID.ToIntArray();
+                        if (firstCellOid[firstCellOid.Length - 1] != 0)
                         {
                             for (int row = 0; row < myTableInfo.RowNum; row++)
                             {
-                                int irow = (int)myTableInfo.TableCells[row].Variable.ToValue();
-                                if ((irow > 0) && (irow < 11))
+                                int slot = (int)myTableInfo.TableCells[row].Variable.ToValue();
+                                if ((slot > 0) && (slot < 11))
                                 {
-                                    subtplist[irow - 1] = SubDeviceTypes.OpticalSwitcher;
-                                    if (this[irow] != SubDeviceTypes.OpticalSwitcher)
+                                    subtplist[slot - 1] = SubDeviceTypes.OpticalSwitcher;
+                                    if (this[slot] != SubDeviceTypes.OpticalSwitcher)
                                     {
-                                        subtpcountlist[irow - 1]++;
+                                        subtpcountlist[slot - 1]++;
                                     }
                                 }
                             }
@@ -175,18 +175,18 @@ namespace FenroLia
 
                     if (myTableInfo.RowNum > 0)
                     {
-                        int[] cmp1 = myTableInfo.TableCells[0].ObjectID.ToIntArray();
-                        if (cmp1[cmp1.Length - 1] != 0)
+                        int[] firstCellOid = myTableInfo.TableCells[0].ObjectID.ToIntArray();
+                        if (firstCellOid[firstCellOid.Length - 1] != 0)
                         {
                             for (int row = 0; row < myTableInfo.RowNum; row++)
                             {
-                                int irow = (int)myTableInfo.TableCells[row].Variable.ToValue();
-                                if ((irow > 0) && (irow < 11))
+                                int slot = (int)myTableInfo.TableCells[row].Variable.ToValue();
+                                if ((slot > 0) && (slot < 11))
                                 {
-                                    subtplist[irow - 1] = SubDeviceTypes.RfSwitcher;
-                                    if (this[irow] != SubDeviceTypes.RfSwitcher)
+                                    subtplist[slot - 1] = SubDeviceTypes.RfSwitcher;
+                                    if (this[slot] != SubDeviceTypes.RfSwitcher)
                                     {
-                                        subtpcountlist[irow - 1]++;
+                                        subtpcountlist[slot - 1]++;
                                     }
                                 }
                             }
@@ -208,18 +208,18 @@ namespace FenroLia
                     {
 
                         //Catch Error.
-                        int[] cmp1 = myTableInfo.TableCells[0].ObjectID.ToIntArray();
-                        if (cmp1[cmp1.Length - 1] != 0)
+                        int[] firstCellOid = myTableInfo.TableCells[0].ObjectID.ToIntArray();
+                        if (firstCellOid[firstCellOid.Length - 1] != 0)
                         {
                             for (int row = 0; row < myTableInfo.RowNum; row++)
                             {
-                                int irow = (int)myTableInfo.TableCells[row].Variable.ToValue();
-                                if ((irow > 0) && (irow < 11))
+                                int slot = (int)myTableInfo.TableCells[row].Variable.ToValue();
+                                if ((slot > 0) && (slot < 11))
                                 {
-                                    subtplist[irow - 1] = SubDeviceTypes.EDFA;
-                                    if (this[irow] != SubDeviceTypes.EDFA)
+                                    subtplist[slot - 1] = SubDeviceTypes.EDFA;
+                                    if (this[slot] != SubDeviceTypes.EDFA)
                                     {
-                                        subtpcountlist[irow - 1]++;
+                                        subtpcountlist[slot - 1]++;
                                     }
                                 }
                             }
@@ -242,18 +242,18 @@ namespace FenroLia
                     {
 
                         //Catch Error.
-                        int[] cmp1 = myTableInfo.TableCells[0].ObjectID.ToIntArray();
-                        if (cmp1[cmp1.Length - 1] != 0)
+                        int[] firstCellOid = myTableInfo.TableCells[0].ObjectID.ToIntArray();
+                        if (firstCellOid[firstCellOid.Length - 1] != 0)
                         {
                             for (int row = 0; row < myTableInfo.RowNum; row++)
                             {
-                                int irow = (int)myTableInfo.TableCells[row].Variable.ToValue();
-                                if ((irow > 0) && (irow < 11))
+                                int slot = (int)myTableInfo.TableCells[row].Variable.ToValue();
+                                if ((slot > 0) && (slot < 11))
                                 {
-                                    subtplist[irow - 1] = SubDeviceTypes.DblReceiver;
-                                    if (this[irow] != SubDeviceTypes.DblReceiver)
+                                    subtplist[slot - 1] = SubDeviceTypes.DblReceiver;
+                                    if (this[slot] != SubDeviceTypes.DblReceiver)
                                     {
-                                        subtpcountlist[irow - 1]++;
+                                        subtpcountlist[slot - 1]++;
                                     }
                                 }
                             }
@@ -275,18 +275,18 @@ namespace FenroLia
                     if (myTableInfo.RowNum > 0)
                     {
                         //Catch Error.
-                        int[] cmp1 = myTableInfo.TableCells[0].ObjectID.ToIntArray();
-                        if (cmp1[cmp1.Length - 1] != 0)
+                        int[] firstCellOid = myTableInfo.TableCells[0].ObjectID.ToIntArray();
+                        if (firstCellOid[firstCellOid.Length - 1] != 0)
                         {
                             for (int row = 0; row < myTableInfo.RowNum; row++)
                             {
-                                int irow = (int)myTableInfo.TableCells[row].Variable.ToValue();
-                                if ((irow > 0) && (irow < 11))
+                                int slot = (int)myTableInfo.TableCells[row].Variable.ToValue();
+                                if ((slot > 0) && (slot < 11))
                                 {
-                                    subtplist[irow - 1] = SubDeviceTypes.RetReceiver;
-                                    if (this[irow] != SubDeviceTypes.RetReceiver)
+                                    subtplist[slot - 1] = SubDeviceTypes.RetReceiver;
+                                    if (this[slot] != SubDeviceTypes.RetReceiver)
                                     {
-                                        subtpcountlist[irow - 1]++;
+                                        subtpcountlist[slot - 1]++;
                                     }
                                 }
                             }
@@ -308,18 +308,18 @@ namespace FenroLia
                     if (myTableInfo.RowNum > 0)
                     {
                         //Catch Error.
-                        int[] cmp1 = myTableInfo.TableCells[0].ObjectID.ToIntArray();
-                        if (cmp1[cmp1.Length - 1] != 0)
+                        int[] firstCellOid = myTableInfo.TableCells[0].ObjectID.ToIntArray();
+                        if (firstCellOid[firstCellOid.Length - 1] != 0)
                         {
                             for (int row = 0; row < myTableInfo.RowNum; row++)
                             {
-                                int irow = (int)myTableInfo.TableCells[row].Variable.ToValue();
-                                if ((irow > 0) && (irow < 11))
+                                int slot = (int)myTableInfo.TableCells[row].Variable.ToValue();
+                                if ((slot > 0) && (slot < 11))
                                 {
-                                    subtplist[irow - 1] = SubDeviceTypes.Transmitter;
-                                    if (this[irow] != SubDeviceTypes.Transmitter)
+                                    subtplist[slot - 1] = SubDeviceTypes.Transmitter;
+                                    if (this[slot] != SubDeviceTypes.Transmitter)
                                     {
-                                        subtpcountlist[irow - 1]++;
+                                        subtpcountlist[slot - 1]++;
                                     }
                                 }
                             }
@@ -334,7 +334,7 @@ namespace FenroLia
                 this.SuspendLayout();
 
                 // After both passes, subtpcountlist[k] is the number of times any table reported
-                // this slot while the indexer value this[irow] differed from that table's type. A
+                // this slot while the indexer value this[slot] differed from that table's type. A
                 // slot takes the new type only at a count of 2 or more, so a report seen in just
                 // one pass changes nothing. Example: the EDFA table lists the slot in both passes
                 // and the indexer holds another type, so the count is 2 and this[k + 1] becomes
@@ -555,21 +555,21 @@ namespace FenroLia
                 // the same value again.
                 if (myTransmitterVars.wosTransmitterCurRfMode == 0)
                 {
-                    SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                    varBindList1[0] = new SnmpVarBind(
+                    SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                    varBindList[0] = new SnmpVarBind(
                         this.myTransmitterVars.vartaginfos[7].FullSnmpOid,
                         new SnmpInt(1));
 
-                    SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                    SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
                 }
                 else
                 {
-                    SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                    varBindList1[0] = new SnmpVarBind(
+                    SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                    varBindList[0] = new SnmpVarBind(
                         this.myTransmitterVars.vartaginfos[7].FullSnmpOid,
                         new SnmpInt(0));
 
-                    SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                    SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
 
                 }
 
@@ -632,12 +632,12 @@ namespace FenroLia
                             throw new Exception("AGC ATT in excess of permitted！");
                         }
 
-                        SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                        varBindList1[0] = new SnmpVarBind(
+                        SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                        varBindList[0] = new SnmpVarBind(
                             this.myTransmitterVars.vartaginfos[8].FullSnmpOid,
                             new SnmpInt(intvalue));
 
-                        SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                        SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
                     }
                 }
                 catch (Exception errx)
@@ -666,10 +666,10 @@ namespace FenroLia
                             throw new Exception("MGC ATT in excess of permitted！");
                         }
 
-                        SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                        varBindList1[0] = new SnmpVarBind(this.myTransmitterVars.vartaginfos[12].FullSnmpOid, new SnmpInt(intvalue));
+                        SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                        varBindList[0] = new SnmpVarBind(this.myTransmitterVars.vartaginfos[12].FullSnmpOid, new SnmpInt(intvalue));
 
-                        SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                        SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
                     }
                 }
                 catch (Exception errx)
@@ -690,7 +690,6 @@ namespace FenroLia
                 return;
             }
 
-            TextBox sbx = new TextBox();
             CDeviceBase curDevBase;
 
             curDevBase = DeviceBaseRef;
@@ -705,11 +704,11 @@ namespace FenroLia
                 return;
             }
 
-            sbx = sender as System.Windows.Forms.TextBox;
+            TextBox textBox = sender as TextBox;
 
             // The sender's Name picks the path. A to D write tags 24 to 27 in order, and any other
             // name does nothing.
-            switch (sbx.Name)
+            switch (textBox.Name)
             {           
                 case "textBox2MGCA":
                     CDialogInputString.CInputStringValue stringvalue1;
@@ -747,9 +746,9 @@ namespace FenroLia
                                 }
                             }
 
-                            SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                            varBindList1[0] = new SnmpVarBind(this.myRetReceiverVars.vartaginfos[24].FullSnmpOid, new SnmpInt(intvalue));
-                            SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                            SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                            varBindList[0] = new SnmpVarBind(this.myRetReceiverVars.vartaginfos[24].FullSnmpOid, new SnmpInt(intvalue));
+                            SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
 
                         }
                     }
@@ -788,9 +787,9 @@ namespace FenroLia
                                 }
                             }
 
-                            SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                            varBindList1[0] = new SnmpVarBind(this.myRetReceiverVars.vartaginfos[25].FullSnmpOid, new SnmpInt(intvalue));
-                            SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                            SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                            varBindList[0] = new SnmpVarBind(this.myRetReceiverVars.vartaginfos[25].FullSnmpOid, new SnmpInt(intvalue));
+                            SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
                         }
                     }
                     catch (Exception errx)
@@ -829,9 +828,9 @@ namespace FenroLia
                                 }
                             }
 
-                            SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                            varBindList1[0] = new SnmpVarBind(this.myRetReceiverVars.vartaginfos[26].FullSnmpOid, new SnmpInt(intvalue));
-                            SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                            SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                            varBindList[0] = new SnmpVarBind(this.myRetReceiverVars.vartaginfos[26].FullSnmpOid, new SnmpInt(intvalue));
+                            SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
                         }
                     }
                     catch (Exception errx)
@@ -870,9 +869,9 @@ namespace FenroLia
                                 }
                             }
 
-                            SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                            varBindList1[0] = new SnmpVarBind(this.myRetReceiverVars.vartaginfos[27].FullSnmpOid, new SnmpInt(intvalue));
-                            SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                            SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                            varBindList[0] = new SnmpVarBind(this.myRetReceiverVars.vartaginfos[27].FullSnmpOid, new SnmpInt(intvalue));
+                            SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
                         }
                     }
                     catch (Exception errx)
@@ -939,12 +938,12 @@ namespace FenroLia
                             throw new Exception("AGC ATT in excess of permitted！");
                         }
 
-                        SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                        varBindList1[0] = new SnmpVarBind(
+                        SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                        varBindList[0] = new SnmpVarBind(
                             this.myReceiverVars.vartaginfos[13].FullSnmpOid,
                             new SnmpInt(intvalue));
 
-                        SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                        SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
 
                     }
                 }
@@ -974,11 +973,11 @@ namespace FenroLia
                             throw new Exception("MGC ATT in excess of permitted！");
                         }
 
-                        SnmpVarBind[] varBindList1 = new SnmpVarBind[1];
-                        varBindList1[0] = new SnmpVarBind(
+                        SnmpVarBind[] varBindList = new SnmpVarBind[1];
+                        varBindList[0] = new SnmpVarBind(
                             this.myReceiverVars.vartaginfos[8].FullSnmpOid, new SnmpInt(intvalue));
 
-                        SetAgentVariables(varBindList1, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
+                        SetAgentVariables(varBindList, IPAddress.Parse(curDevBase.NetAddress), curDevBase.RWCommunity);
                     }
                 }
                 catch (Exception errx)
