@@ -311,11 +311,11 @@ namespace FenroLia
 					// The suffix is the slot number, so slot 3 gives ".3". It overwrites
 					// ExtraOidString on every call, so the tags always carry the last slot
 					// queried.
-					string sextOidString = '.'+slot.ToString();
+					string extOidString = '.'+slot.ToString();
 					int i;
 					for(i=0;i<20;i++)
 					{
-						this.vartaginfos[i].ExtraOidString = sextOidString;
+						this.vartaginfos[i].ExtraOidString = extOidString;
 						snmpPdu.AddNull(this.vartaginfos[i].FullSnmpOid);
 					}
 					SnmpPDU retSnmpPdu = CAppKernel.AppKernel.SyncSendSnmpPdu(snmpPdu);
@@ -475,11 +475,11 @@ namespace FenroLia
 					// Convert.ToInt32 throws on non-numeric text or values outside the Int32
 					// range. These errors, and the 0/1 check below, all end in the message box, so
 					// only 0 or 1 ever reaches the agent.
-					int tmpV = Convert.ToInt32(inputvalue.InputString);
-					if(tmpV!=0 && tmpV!=1)
+					int channel = Convert.ToInt32(inputvalue.InputString);
+					if(channel!=0 && channel!=1)
 						throw new Exception("Parameters you entered is incorrect, please enter 0 or 1！");
 					SnmpVarBind[] assignVarBind = new SnmpVarBind[1];
-					assignVarBind[0] = new SnmpVarBind(this.myRfSwitcherVars.vartaginfos[10].FullSnmpOid, new SnmpInt(tmpV));
+					assignVarBind[0] = new SnmpVarBind(this.myRfSwitcherVars.vartaginfos[10].FullSnmpOid, new SnmpInt(channel));
 					this.SetAgentVariables(assignVarBind,IPAddress.Parse(devicebase.NetAddress),devicebase.RWCommunity);
 				}
 			}
@@ -516,9 +516,9 @@ namespace FenroLia
 				{
 					// Any text that parses as an Int32 is sent as it stands. Range limits are left
 					// to the agent.
-					int tmpV = Convert.ToInt32(inputvalue.InputString);
+					int channel = Convert.ToInt32(inputvalue.InputString);
 					SnmpVarBind[] assignVarBind = new SnmpVarBind[1];
-					assignVarBind[0] = new SnmpVarBind(this.myRfSwitcherVars.vartaginfos[14].FullSnmpOid, new SnmpInt(tmpV));
+					assignVarBind[0] = new SnmpVarBind(this.myRfSwitcherVars.vartaginfos[14].FullSnmpOid, new SnmpInt(channel));
 					this.SetAgentVariables(assignVarBind,IPAddress.Parse(devicebase.NetAddress),devicebase.RWCommunity);
 				}
 			}
@@ -564,8 +564,8 @@ namespace FenroLia
 			{
 				try
 				{
-					IPAddress infoAddress = IPAddress.Parse(inputvalue.InputString);
-					SnmpVarBind snmpVarBind = new SnmpVarBind(vti.CurrentVarBind.ObjectID, new SnmpIpAddress(AdventNetUtil.ToSByteArray(infoAddress.GetAddressBytes())));
+					IPAddress trapAddress = IPAddress.Parse(inputvalue.InputString);
+					SnmpVarBind snmpVarBind = new SnmpVarBind(vti.CurrentVarBind.ObjectID, new SnmpIpAddress(AdventNetUtil.ToSByteArray(trapAddress.GetAddressBytes())));
 					this.SetAgentVariables(new SnmpVarBind[]{snmpVarBind},IPAddress.Parse(devicebase.NetAddress),devicebase.RWCommunity);
 				}
 				catch(Exception e1)
