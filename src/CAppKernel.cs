@@ -264,8 +264,8 @@ namespace FenroLia
 
             _DatabaseEngine = new CDatabaseEngine();
 
-            _DeviceHash = new Hashtable(800, (float)0.75);
-            _ParamsHash = new Hashtable(800, (float)0.75);
+            _DeviceHash = new Hashtable(800, 0.75f);
+            _ParamsHash = new Hashtable(800, 0.75f);
             List<CDatabaseEngine.ParmsTableRow> LocParams = DatabaseEngine.ParmsTableGetAllRows();
             if (LocParams != null)
             {
@@ -470,7 +470,7 @@ namespace FenroLia
         }
         private void ProcessGetResponsePduHandler(SnmpPDU pdu, int requestID)
         {
-            ReceivedAgentSearchRequest(pdu);
+            ReceivedAgentSearchResponse(pdu);
         }
 
         private void ProcessGenericTraps(SnmpPDU pdu, CDeviceBase dev)
@@ -560,31 +560,28 @@ namespace FenroLia
         {
             if (pdu.VariableBindings.Count < 2)
                 return;
-            string textr = "HFC equipment cold boot,";
-            SnmpVar locVar = pdu.GetVariable(0);
-            textr += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(locVar.ToBytes()));
-            textr += " Logic ID:" + pdu.GetVariable(1).ToString();
+            string text = "HFC equipment cold boot,";
+            text += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(pdu.GetVariable(0).ToBytes()));
+            text += " Logic ID:" + pdu.GetVariable(1).ToString();
 
             lock (ViewTrapLog)
-                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.HfcColdStart, pdu.Address.ToString(), textr, System.DateTime.Now);
+                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.HfcColdStart, pdu.Address.ToString(), text, System.DateTime.Now);
          }
         private void ParseTrapHfcAlarmEvent(SnmpPDU pdu, CDeviceBase dev)
         {
             if (pdu.VariableBindings.Count < 3)
                 return;
 
-            string textr = "HFC equipment parameter alarm，";
-            SnmpVar locVar = pdu.GetVariable(0);
-            textr += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(locVar.ToBytes()));
-            textr += " Logic ID:" + pdu.GetVariable(1).ToString();
-            sbyte[] locSbyteBuf = pdu.GetVariable(2).ToBytes();
-            byte[] locByteBuf = AdventNetUtil.ToByteArray(locSbyteBuf);
+            string text = "HFC equipment parameter alarm，";
+            text += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(pdu.GetVariable(0).ToBytes()));
+            text += " Logic ID:" + pdu.GetVariable(1).ToString();
+            byte[] locByteBuf = AdventNetUtil.ToByteArray(pdu.GetVariable(2).ToBytes());
 
             // Byte 4 of this varbind holds the alarm state, and the encoded OID and value start at
             // byte 6. Anything shorter than 6 bytes cannot hold both.
             if (locByteBuf.Length < 6)
                 return;
-            textr += " Alarm style:" + GetAlarmEnumString(locByteBuf[4]);
+            text += " Alarm style:" + GetAlarmEnumString(locByteBuf[4]);
 
             // A buffer of exactly 6 bytes leaves an empty array here. ParseAlarmInform then
             // rejects it, so only the sound below plays.
@@ -615,32 +612,32 @@ namespace FenroLia
                     }
                     if (param != null)
                     {
-                        textr += " Parameter name:" + param.ParamDispText + extraOidStr;
+                        text += " Parameter name:" + param.ParamDispText + extraOidStr;
                         if (param.IsFormatEnable)
                         {
                             // Scales the raw integer for display. For example, raw 215 with
                             // FormatCoff 0.1 and FormatText "F1" shows "21.5" followed by
                             // FormatUnit.
                             float dispval = val * param.FormatCoff;
-                            textr += " Parameter value:" + dispval.ToString(param.FormatText) + param.FormatUnit;
+                            text += " Parameter value:" + dispval.ToString(param.FormatText) + param.FormatUnit;
                         }
                         lock (ViewTrapLog)
-                            ViewTrapLog.InsertTrapLog(GetTrapLogType(locByteBuf[4]), pdu.Address.ToString(), textr, System.DateTime.Now);
+                            ViewTrapLog.InsertTrapLog(GetTrapLogType(locByteBuf[4]), pdu.Address.ToString(), text, System.DateTime.Now);
                     }
                     else
                     {
-                        textr += " Parameter name:" + mibNode.label + extraOidStr;
-                        textr += " Parameter value:" + val.ToString();
+                        text += " Parameter name:" + mibNode.label + extraOidStr;
+                        text += " Parameter value:" + val.ToString();
                         lock (ViewTrapLog)
-                            ViewTrapLog.InsertTrapLog(GetTrapLogType(locByteBuf[4]), pdu.Address.ToString(), textr, System.DateTime.Now);
+                            ViewTrapLog.InsertTrapLog(GetTrapLogType(locByteBuf[4]), pdu.Address.ToString(), text, System.DateTime.Now);
                     }
                 }
                 else
                 {
-                    textr += " Parameter name:" + detailOid.ToString();
-                    textr += " Parameter value:" + val.ToString();
+                    text += " Parameter name:" + detailOid.ToString();
+                    text += " Parameter value:" + val.ToString();
                     lock (ViewTrapLog)
-                        ViewTrapLog.InsertTrapLog(GetTrapLogType(locByteBuf[4]), pdu.Address.ToString(), textr, System.DateTime.Now);
+                        ViewTrapLog.InsertTrapLog(GetTrapLogType(locByteBuf[4]), pdu.Address.ToString(), text, System.DateTime.Now);
                 }
             }
             // The sound plays even when the alarm payload could not be parsed and nothing was
@@ -652,19 +649,18 @@ namespace FenroLia
         {
             if (pdu.VariableBindings.Count < 2)
                 return;
-            string textr = "HFC equipment warm boot，";
-            SnmpVar locVar = pdu.GetVariable(0);
-            textr += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(locVar.ToBytes()));
-            textr += " Logic ID:" + pdu.GetVariable(1).ToString();
+            string text = "HFC equipment warm boot，";
+            text += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(pdu.GetVariable(0).ToBytes()));
+            text += " Logic ID:" + pdu.GetVariable(1).ToString();
 
             lock (ViewTrapLog)
-                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.HfcWarmStart, pdu.Address.ToString(), textr, System.DateTime.Now);
+                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.HfcWarmStart, pdu.Address.ToString(), text, System.DateTime.Now);
         }
         private void ParseTrapWos3kAlarmEvent(SnmpPDU pdu, CDeviceBase dev)
         {
             if (pdu.VariableBindings.Count < 4)
                 return;
-            string textr = "WOS3000 optical platform alarm,";
+            string text = "WOS3000 optical platform alarm,";
 
             // Varbind 1 is the slot number and varbind 2 the sub-unit type. Types 6 and 7 are not
             // logged.
@@ -676,20 +672,20 @@ namespace FenroLia
             sbyte[] valbuf = pdu.GetVariable(3).ToBytes();
             string val = (string)pdu.GetVariable(3).ToValue();
 
-            textr += "Number" + slotNum.ToString() + "slot's" + GetWosSubDevName(slotType);
+            text += "Number" + slotNum.ToString() + "slot's" + GetWosSubDevName(slotType);
             // The payload length picks the state: 24 to 28 bytes mean an alarm was raised, 29 or
             // more mean it cleared. Shorter payloads are not logged.
             if ((valbuf.Length >= 24) && (valbuf.Length < 29))
             {
-                textr += "   Alarm occurred";
+                text += "   Alarm occurred";
                 lock (ViewTrapLog)
-                    ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapDeviceEvent, pdu.Address.ToString(), textr, System.DateTime.Now);
+                    ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapDeviceEvent, pdu.Address.ToString(), text, System.DateTime.Now);
             }
             else if (valbuf.Length >= 29)
             {
-                textr += "   Alarm returned to normal"; 
+                text += "   Alarm returned to normal"; 
                 lock (ViewTrapLog)
-                    ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapDeviceNormal, pdu.Address.ToString(), textr, System.DateTime.Now);
+                    ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapDeviceNormal, pdu.Address.ToString(), text, System.DateTime.Now);
             }
         }
 
@@ -698,36 +694,34 @@ namespace FenroLia
             if (pdu.VariableBindings.Count < 3)
                 return;
             PlayAlarmSound(CAppKernel.AlarmSoundTypes.TrapAlarm);
-            string textr = "channel optical switch to switch，";
-            SnmpVar locVar = pdu.GetVariable(0);
-            textr += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(locVar.ToBytes()));
-            textr += " Logic ID:" + pdu.GetVariable(1).ToString();
+            string text = "channel optical switch to switch，";
+            text += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(pdu.GetVariable(0).ToBytes()));
+            text += " Logic ID:" + pdu.GetVariable(1).ToString();
             // A value of 1 means channel A, and any other value means B.
-            textr += " Switch to channel:" + ((int)pdu.GetVariable(2).ToValue() == 1 ? "A" : "B");
+            text += " Switch to channel:" + ((int)pdu.GetVariable(2).ToValue() == 1 ? "A" : "B");
 
             lock (ViewTrapLog)
-                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.HfcOptSwitch, pdu.Address.ToString(), textr, System.DateTime.Now);
+                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.HfcOptSwitch, pdu.Address.ToString(), text, System.DateTime.Now);
         }
         private void ParseTrapWosTrapRestart(SnmpPDU pdu, CDeviceBase dev)
         {
             if (pdu.VariableBindings.Count < 2)
                 return;
-            string textr = "WOS opitical platform reboot，";
-            SnmpVar locVar = pdu.GetVariable(0);
-            textr += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(locVar.ToBytes()));
+            string text = "WOS opitical platform reboot，";
+            text += "Physical Address:" + GetPhyAddressString(AdventNetUtil.ToByteArray(pdu.GetVariable(0).ToBytes()));
             // The version arrives as an integer in hundredths. For example, 215 is shown as
             // "2.15".
-            textr += " Sofeware version:" + ((float)((int)pdu.GetVariable(1).ToValue() / 100f)).ToString("F");
+            text += " Sofeware version:" + ((int)pdu.GetVariable(1).ToValue() / 100f).ToString("F");
 
             lock (ViewTrapLog)
-                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapRestart, pdu.Address.ToString(), textr, System.DateTime.Now);
+                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapRestart, pdu.Address.ToString(), text, System.DateTime.Now);
         }
         private void ParseTrapWosTrapDeviceUp(SnmpPDU pdu, CDeviceBase dev)
         {
             if (pdu.VariableBindings.Count < 1)
                 return;
             PlayAlarmSound(CAppKernel.AlarmSoundTypes.Online);
-            string textr = "Detected on-line equipment，a subset equipment of" + dev.FullPath;
+            string text = "Detected on-line equipment，a subset equipment of" + dev.FullPath;
 
             // The slot and type are the last two arcs of the first varbind's OID.
             int[] locOidInt = pdu.GetVariableBinding(0).ObjectID.ToIntArray();
@@ -735,21 +729,21 @@ namespace FenroLia
             int devType = locOidInt[locOidInt.Length - 2];
 
             lock (ViewTrapLog)
-                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapDeviceUp, pdu.Address.ToString(), textr, System.DateTime.Now);
+                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapDeviceUp, pdu.Address.ToString(), text, System.DateTime.Now);
         }
         private void ParseTrapWosTrapDeviceDown(SnmpPDU pdu, CDeviceBase dev)
         {
             if (pdu.VariableBindings.Count < 1)
                 return;
             PlayAlarmSound(CAppKernel.AlarmSoundTypes.Offline);
-            string textr = "Detected offline equipment，a subset equipment of" + dev.FullPath;
+            string text = "Detected offline equipment，a subset equipment of" + dev.FullPath;
 
             int[] locOidInt = pdu.GetVariableBinding(0).ObjectID.ToIntArray();
             int slotNo = locOidInt[locOidInt.Length - 1];
             int devType = locOidInt[locOidInt.Length - 2];
 
             lock (ViewTrapLog)
-                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapDeviceDown, pdu.Address.ToString(), textr, System.DateTime.Now);
+                ViewTrapLog.InsertTrapLog(CDatabaseEngine.TrapLogTypes.WosTrapDeviceDown, pdu.Address.ToString(), text, System.DateTime.Now);
         }
 
         private static String GetWosSubDevName(int typenum)
@@ -777,40 +771,39 @@ namespace FenroLia
         /// <summary>
         /// Sends one asynchronous GET to port 161 of the address, which may be the broadcast
         /// address. Replies arrive through Callback under AsyncClientID and are handled by
-        /// ReceivedAgentSearchRequest.
+        /// ReceivedAgentSearchResponse.
         /// </summary>
         public void SearchAgentByIpAddress(IPAddress ipaddr, String commu)
         {
-            SnmpPDU v2outpdu = new SnmpPDU();
-            v2outpdu.BroadCastEnable = true;
-            v2outpdu.ProtocolOptions = new UDPProtocolOptions(ipaddr, 161);
-            v2outpdu.ClientID = AsyncClientID;
-            v2outpdu.Community = commu;
-            v2outpdu.Command = SnmpAPI.GET_REQ_MSG;
+            SnmpPDU outpdu = new SnmpPDU();
+            outpdu.BroadCastEnable = true;
+            outpdu.ProtocolOptions = new UDPProtocolOptions(ipaddr, 161);
+            outpdu.ClientID = AsyncClientID;
+            outpdu.Community = commu;
+            outpdu.Command = SnmpAPI.GET_REQ_MSG;
             // The same six objects are requested by the online poll. The reply handlers read them
             // by position: 0 type OID, 1 ID, 2 model, 3 SN, 5 device ID.
-            v2outpdu.AddNull(new SnmpOID(".1.3.6.1.2.1.1.2.0"));
-            v2outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.1.0"));
-            v2outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.3.0"));
-            v2outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.4.0"));
-            v2outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.18.0"));
-            v2outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.19.0"));
+            outpdu.AddNull(new SnmpOID(".1.3.6.1.2.1.1.2.0"));
+            outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.1.0"));
+            outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.3.0"));
+            outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.4.0"));
+            outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.18.0"));
+            outpdu.AddNull(new SnmpOID(".1.3.6.1.4.1.17409.1.3.1.19.0"));
 
             if (ipaddr.Equals(IPAddress.Broadcast))
                 ViewOperLog.InsertOperLog(CDatabaseEngine.OperLogTypes.BroadcastSearch, "Broadcast Address Search Responder-II");
-            AyncSendSnmpPdu(v2outpdu);
+            AsyncSendSnmpPdu(outpdu);
         }
 
         /// <summary>
         /// Adds a device not yet in the table as an online IP device. For an existing unregistered
         /// device it refreshes the details. Registered devices are left to the online poll.
         /// </summary>
-        public void ReceivedAgentSearchRequest(SnmpPDU pdu)
+        public void ReceivedAgentSearchResponse(SnmpPDU pdu)
         {
             try
             {
-                string locOid = pdu.GetVariable(0).ToString();
-                Console.WriteLine(locOid);
+                Console.WriteLine(pdu.GetVariable(0).ToString());
                 HFCTypes devType;
                 if (pdu.VariableBindings.Count == 4)
                     devType = CDeviceBase.GetHFCTypeByOid(pdu.GetVariable(0).ToString(), null, null, null);
@@ -1013,13 +1006,13 @@ namespace FenroLia
         }
         public static Int64 IpAddressDispersion(IPAddress ip1, IPAddress ip2)
         {
-            Byte[] reqip1 = ip1.GetAddressBytes();
-            Byte[] reqip2 = ip2.GetAddressBytes();
+            Byte[] ip1Bytes = ip1.GetAddressBytes();
+            Byte[] ip2Bytes = ip2.GetAddressBytes();
             // The top byte is widened to Int64 because a value of 128 or more times 16777216 would
             // overflow int.
-            Int64 vMin = (reqip1[3] + reqip1[2] * 256 + reqip1[1] * 65536 + (Int64)reqip1[0] * 16777216);
-            Int64 vMax = (reqip2[3] + reqip2[2] * 256 + reqip2[1] * 65536 + (Int64)reqip2[0] * 16777216);
-            return ((Int64)vMax - (Int64)vMin);
+            Int64 vMin = (ip1Bytes[3] + ip1Bytes[2] * 256 + ip1Bytes[1] * 65536 + (Int64)ip1Bytes[0] * 16777216);
+            Int64 vMax = (ip2Bytes[3] + ip2Bytes[2] * 256 + ip2Bytes[1] * 65536 + (Int64)ip2Bytes[0] * 16777216);
+            return (vMax - vMin);
         }
 
         /// <summary>
@@ -1049,9 +1042,9 @@ namespace FenroLia
             return phy.ToString();
         }
 
-        public static string GetAlarmEnumString(Byte num)
+        public static string GetAlarmEnumString(Byte alarmState)
         {
-            switch (num)
+            switch (alarmState)
             {
                 case 1: return "NORMAL";
                 case 2: return "HIHI";
@@ -1063,9 +1056,9 @@ namespace FenroLia
                 default: return "Unkown Alarm";
             }
         }
-        public static CDatabaseEngine.TrapLogTypes GetTrapLogType(Byte num)
+        public static CDatabaseEngine.TrapLogTypes GetTrapLogType(Byte alarmState)
         {
-            switch (num)
+            switch (alarmState)
             {
                 case 1: return CDatabaseEngine.TrapLogTypes.HfcAlarmEventNormal;    //正常
                 case 2: return CDatabaseEngine.TrapLogTypes.HfcAlarmEventHiHi;      //上上警戒
@@ -1074,7 +1067,7 @@ namespace FenroLia
                 case 5: return CDatabaseEngine.TrapLogTypes.HfcAlarmEventLoLo;      //下下警戒
                 case 6: return CDatabaseEngine.TrapLogTypes.HfcAlarmEventMajor;     //重大
                 case 7: return CDatabaseEngine.TrapLogTypes.HfcAlarmEventMinor;     //次要
-                default: return CDatabaseEngine.TrapLogTypes.Default; ;
+                default: return CDatabaseEngine.TrapLogTypes.Default;
             }
         }
         //解析告警参数值
@@ -1251,7 +1244,7 @@ namespace FenroLia
                                 // Reset before each send because the same PDU object is sent
                                 // repeatedly.
                                 outpdu.Reqid = 0;
-                                AyncSendSnmpPdu(outpdu);
+                                AsyncSendSnmpPdu(outpdu);
                                 Thread.Sleep(40);
                             }
                         }
@@ -1304,7 +1297,7 @@ namespace FenroLia
             return respdu;
         }
         //异步发送
-        public bool AyncSendSnmpPdu(SnmpPDU outpdu)
+        public bool AsyncSendSnmpPdu(SnmpPDU outpdu)
         {
             try
             {
@@ -1327,16 +1320,16 @@ namespace FenroLia
         public SnmpTableInfo GetMibTableVariables(SnmpPDU outpdu)
         {
             SnmpTableInfo locTableInfo = new SnmpTableInfo();
-            int[] tabbuf = null;
+            int[] secondColOid = null;
             if (outpdu.VariableBindings.Count <= 0)
                 return locTableInfo;
             // The number of requested columns defines the row width. Every reply must carry
             // exactly this many varbinds.
             locTableInfo.ColNum = outpdu.VariableBindings.Count;   //获取表的基本列数
 
-            int[] locOidInt = outpdu.GetVariableBinding(0).ObjectID.ToIntArray();
+            int[] firstColOid = outpdu.GetVariableBinding(0).ObjectID.ToIntArray();
             if (outpdu.VariableBindings.Count > 1)
-                tabbuf = outpdu.GetVariableBinding(1).ObjectID.ToIntArray();
+                secondColOid = outpdu.GetVariableBinding(1).ObjectID.ToIntArray();
             outpdu.Command = SnmpAPI.GETNEXT_REQ_MSG;
 
             while (true)
@@ -1353,13 +1346,13 @@ namespace FenroLia
                 int[] tmpResOid = respdu.GetVariableBinding(0).ObjectID.ToIntArray();
                 // A reply OID no longer than the starting column OID cannot be a cell inside that
                 // column.
-                if (tmpResOid.Length <= locOidInt.Length)
+                if (tmpResOid.Length <= firstColOid.Length)
                     break;
                 // Compares the reply against the whole column prefix. Any mismatch means GETNEXT
                 // has stepped past the table, and the rows gathered so far are returned.
-                for (int i = locOidInt.Length - 1; i >= 0; i--)    //后向匹配，如果不一致，说明超过了该表的范围
+                for (int i = firstColOid.Length - 1; i >= 0; i--)    //后向匹配，如果不一致，说明超过了该表的范围
                 {
-                    if (tmpResOid[i] != locOidInt[i])
+                    if (tmpResOid[i] != firstColOid[i])
                     {
                         return locTableInfo;
                     }
@@ -1368,11 +1361,11 @@ namespace FenroLia
                 if (outpdu.VariableBindings.Count > 1)
                 {
                     tmpResOid = respdu.GetVariableBinding(1).ObjectID.ToIntArray();
-                    if (tmpResOid.Length <= tabbuf.Length)
+                    if (tmpResOid.Length <= secondColOid.Length)
                         break;
-                    for (int i = tabbuf.Length - 1; i >= 0; i--)    //后向匹配，如果不一致，说明超过了该表的范围
+                    for (int i = secondColOid.Length - 1; i >= 0; i--)    //后向匹配，如果不一致，说明超过了该表的范围
                     {
-                        if (tmpResOid[i] != tabbuf[i])
+                        if (tmpResOid[i] != secondColOid[i])
                         {
                             return locTableInfo;
                         }
