@@ -40,13 +40,13 @@ namespace FenroLia
         {
             get
             {
-                SnmpOID templatedOid = FullSnmpOid;
+                SnmpOID fullOid = FullSnmpOid;
 
                 // Builds the index suffix as the OID's component count followed by the OID itself,
                 // e.g. a 12-component OID ".1.3...5.0" gives ".12.1.3...5.0" appended to the
                 // threshold table OID.
-                string tmpstr = "." + templatedOid.ToIntArray().Length.ToString() + templatedOid.ToString();
-                return new SnmpOID(".1.3.6.1.4.1.17409.1.1.1.1.3" + tmpstr);
+                string indexSuffix = "." + fullOid.ToIntArray().Length.ToString() + fullOid.ToString();
+                return new SnmpOID(".1.3.6.1.4.1.17409.1.1.1.1.3" + indexSuffix);
             }
         }
 
@@ -126,7 +126,7 @@ namespace FenroLia
             string strTmp;
             int ivalue = (int)tmpvb.Variable.ToValue();
             if (_VarInfo.IsFormatEnable)
-                strTmp = ((float)(_VarInfo.FormatCoff * ivalue)).ToString(_VarInfo.FormatText) + _VarInfo.FormatUnit;
+                strTmp = (_VarInfo.FormatCoff * ivalue).ToString(_VarInfo.FormatText) + _VarInfo.FormatUnit;
             else
                 strTmp = ivalue.ToString();
             return strTmp;
@@ -157,7 +157,7 @@ namespace FenroLia
             }
 
             if (_VarInfo.IsFormatEnable)
-                strTmp = ((float)(_VarInfo.FormatCoff * ivalue)).ToString(_VarInfo.FormatText);
+                strTmp = (_VarInfo.FormatCoff * ivalue).ToString(_VarInfo.FormatText);
             else
                 strTmp = ivalue.ToString();
             return strTmp;
