@@ -15,7 +15,7 @@ namespace FenroLia
     class CViewTrapLog : ListView
     {
         /// <summary>
-        /// Add CViewTrapLogList control to the parent container.
+        /// Add CViewTrapLog control to the parent container.
         /// </summary>
         /// <param name="container"></param>
         public CViewTrapLog(Control container)
@@ -75,7 +75,7 @@ namespace FenroLia
 
         private int CurrentRowsCount;
         /// <summary>
-        /// Insert a TrapLog to CViewTrapLogList and Database.
+        /// Insert a TrapLog to CViewTrapLog and Database.
         /// </summary>
         public void InsertTrapLog(TrapLogTypes type, string addr, string content, DateTime time)
         {
@@ -201,8 +201,7 @@ namespace FenroLia
                 fs = new FileStream(file, FileMode.OpenOrCreate, FileAccess.Write);
                 sw = new StreamWriter(fs);
 
-                List<CDatabaseEngine.TrapLogTableRow> rows = new List<CDatabaseEngine.TrapLogTableRow>();
-                rows = CAppKernel.DatabaseEngine.TrapLogTableGetAllRows();
+                List<CDatabaseEngine.TrapLogTableRow> rows = CAppKernel.DatabaseEngine.TrapLogTableGetAllRows();
 
                 foreach (CDatabaseEngine.TrapLogTableRow row in rows)
                 {
