@@ -136,8 +136,7 @@ namespace FenroLia
                 if (myReceiverVars.wosReceiverAGCCtrl == 0)
                 {
                     SnmpVarBind[] binds = new SnmpVarBind[1];
-                    // Index 12 of the receiver list must be the AGC control entry. The same OID is
-                    // written in both branches.
+                    // Index 12 of the receiver list must be the AGC control entry.
                     binds[0] = new SnmpVarBind(myReceiverVars.vartaginfos[12].FullSnmpOid, new SnmpInt(1));
                     SetAgentVariables(binds, IPAddress.Parse(dev.NetAddress), dev.RWCommunity);
                 }

@@ -154,9 +154,6 @@ namespace FenroLia
 					wosReReceiverAGCENB = int.Parse(snmpRsp.GetVariable(29).ToString());
 					wosReReceiverAGCENC = int.Parse(snmpRsp.GetVariable(30).ToString());
 					wosReReceiverAGCEND = int.Parse(snmpRsp.GetVariable(31).ToString());
-					// Assignments do not follow index order; each field names its index
-					// explicitly, so moving a line here changes nothing, but reordering the array
-					// changes which value lands in which field.
 					wosReReceiverAGCMAX = int.Parse(snmpRsp.GetVariable(38).ToString());
 					wosReReceiverAGCMIN = int.Parse(snmpRsp.GetVariable(39).ToString());
 					wosReReceiverChannel = int.Parse(snmpRsp.GetVariable(32).ToString());
@@ -409,8 +406,6 @@ namespace FenroLia
 					{
 						wosTransmitterCPUTep = int.Parse(snmpRsp.GetVariable(10).ToString());
 					}
-					// Index 12 is read before 11; every block stands alone, so this order has no
-					// effect on the result.
 					if(snmpRsp.GetVariable(12).ToValue()!=null)
 					{
 						wosTransmitterMGCAtt = int.Parse(snmpRsp.GetVariable(12).ToString());

@@ -290,8 +290,7 @@ namespace FenroLia
             textBox2Total.Text = ((float)(myRetReceiverVars.wosReReceiverTotalTime / 2.0)).ToString("F1") + "Hours";
             textBox2Channel.Text = myRetReceiverVars.wosReReceiverChannel.ToString();
             // A zero AGC switch shows "Open" and any other value shows "Close". The
-            // laser control further down uses the opposite mapping (zero shows "Close"), so the
-            // two cannot share one helper unchanged.
+            // laser control further down uses the opposite mapping (zero shows "Close").
             if (myRetReceiverVars.wosReReceiverAGCENA == 0)
             {
                 textBox2AGCA.Text = "Open";
